@@ -1,0 +1,234 @@
+// Stand-in for the Unity engine (UnityEngine, UnityEngine.SceneManagement): Input, KeyCode, PlayerPrefs, Debug,
+// Application, Resources, TextAsset, SceneManager and the inspector attributes. Not Unity's code; only the members
+// the game uses.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        RightShift = 303, LeftShift, RightControl, LeftControl,
+        Mouse0 = 323, Mouse1, Mouse2
+    }
+
+    // Set by the host: SetKey for keys (and KeyCode.Mouse0.. for mouse buttons), mousePosition, touchCount.
+    public static partial class Input
+    {
+        static readonly Dictionary<KeyCode, bool> keys = new Dictionary<KeyCode, bool>();
+        static readonly Dictionary<KeyCode, int> changed = new Dictionary<KeyCode, int>();
+
+        public static Vector3 mousePosition { get; set; }
+        public static int touchCount { get; set; }
+
+        public static void SetKey(KeyCode key, bool down)
+        {
+            if (GetKey(key) == down)
+                return;
+            keys[key] = down;
+            changed[key] = Time.frameCount + 1;
+        }
+
+        public static bool GetKey(KeyCode key) => keys.TryGetValue(key, out bool d) && d;
+        public static bool GetKeyDown(KeyCode key) => GetKey(key) && Changed(key);
+        public static bool GetKeyUp(KeyCode key) => !GetKey(key) && Changed(key);
+        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
+        static bool Changed(KeyCode key) => changed.TryGetValue(key, out int f) && f == Time.frameCount;
+
+        internal static void Reset()
+        {
+            keys.Clear();
+            changed.Clear();
+            mousePosition = Vector3.zero;
+            touchCount = 0;
+        }
+    }
+
+    // Kept in memory and, when FilePath is set, in that JSON file (written on every change).
+    public static partial class PlayerPrefs
+    {
+        sealed class Store
+        {
+            public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
+            public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
+            public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
+        }
+
+        static Store store = new Store();
+        static string path;
+
+        public static string FilePath
+        {
+            get => path;
+            set
+            {
+                path = value;
+                store = path != null && File.Exists(path) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(path)) : new Store();
+            }
+        }
+
+        public static int GetInt(string key, int defaultValue = 0) => store.Ints.TryGetValue(key, out int v) ? v : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0) => store.Floats.TryGetValue(key, out float v) ? v : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => store.Strings.TryGetValue(key, out string v) ? v : defaultValue;
+        public static bool HasKey(string key) => store.Ints.ContainsKey(key) || store.Floats.ContainsKey(key) || store.Strings.ContainsKey(key);
+
+        public static void SetInt(string key, int value)
+        {
+            Remove(key);
+            store.Ints[key] = value;
+            Save();
+        }
+
+        public static void SetFloat(string key, float value)
+        {
+            Remove(key);
+            store.Floats[key] = value;
+            Save();
+        }
+
+        public static void SetString(string key, string value)
+        {
+            Remove(key);
+            store.Strings[key] = value ?? "";
+            Save();
+        }
+
+        public static void DeleteKey(string key)
+        {
+            Remove(key);
+            Save();
+        }
+
+        public static void DeleteAll()
+        {
+            store = new Store();
+            Save();
+        }
+
+        public static void Save()
+        {
+            if (path != null)
+                File.WriteAllText(path, JsonSerializer.Serialize(store));
+        }
+
+        static void Remove(string key)
+        {
+            store.Ints.Remove(key);
+            store.Floats.Remove(key);
+            store.Strings.Remove(key);
+        }
+    }
+
+    // Every line goes to the console and to EngineHost.Log; errors start with "Error: ", warnings with "Warning: ".
+    public static partial class Debug
+    {
+        public static void Log(object message) => EngineHost.WriteLog(Str(message));
+        public static void LogWarning(object message) => EngineHost.WriteLog("Warning: " + Str(message));
+        public static void LogError(object message) => EngineHost.WriteLog("Error: " + Str(message));
+        public static void LogException(Exception e) => LogError(e);
+        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
+        static string Str(object o) => o == null ? "Null" : o.ToString();
+    }
+
+    public static partial class Application
+    {
+        // Rebuilds the scene (EngineHost.LoadScene with the last build) at the end of the frame.
+        [Obsolete("use SceneManager.LoadScene")]
+        public static void LoadLevel(int index)
+        {
+            EngineHost.LoadedLevel = index;
+            EngineHost.RequestReload();
+        }
+    }
+
+    public partial class TextAsset : Object
+    {
+        public string text { get; }
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { this.text = text; }
+        public override string ToString() => text;
+    }
+
+    // TextAsset from the files under Root (path without extension); any other asset type: a blank placeholder,
+    // the same instance for the same path.
+    public static partial class Resources
+    {
+        static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+
+        public static string Root { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+
+        public static Object Load(string path) => Load(path, typeof(Object));
+
+        public static Object Load(string path, Type type)
+        {
+            if (type == typeof(TextAsset) || type == typeof(Object))
+            {
+                foreach (string ext in new[] { ".txt", ".json", ".bytes", ".csv", "" })
+                {
+                    string file = Path.Combine(Root, path + ext);
+                    if (File.Exists(file))
+                        return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+                }
+                return null;
+            }
+            string key = type.FullName + ":" + path;
+            if (!assets.TryGetValue(key, out Object asset) || asset == null)
+            {
+                asset = type == typeof(GameObject) ? new GameObject(Path.GetFileName(path), typeof(Transform), false)
+                    : (Object)Activator.CreateInstance(type, true);
+                asset.name = Path.GetFileName(path);
+                assets[key] = asset;
+            }
+            return asset;
+        }
+
+    }
+
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public sealed partial class HeaderAttribute : Attribute
+    {
+        public readonly string header;
+        public HeaderAttribute(string header) { this.header = header; }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed partial class SerializeField : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed partial class RequireComponent : Attribute
+    {
+        public Type m_Type0, m_Type1;
+        public RequireComponent(Type type) { m_Type0 = type; }
+        public RequireComponent(Type type, Type type2) { m_Type0 = type; m_Type1 = type2; }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public partial struct Scene
+    {
+        public string name => "Main";
+        public int buildIndex => EngineHost.LoadedLevel;
+    }
+
+    public static partial class SceneManager
+    {
+        public static void LoadScene(int index) => Application.LoadLevel(index);
+        public static void LoadScene(string name) => Application.LoadLevel(0);
+        public static Scene GetActiveScene() => new Scene();
+    }
+}

@@ -1,0 +1,91 @@
+// Stand-in for the Unity engine (UnityEngine.EventSystems): pointer/drag handler interfaces, PointerEventData,
+// EventSystem. Not Unity's code; only the members the game uses. No raycasting: the host calls the handlers.
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler
+    {
+    }
+
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+
+    public partial class BaseEventData
+    {
+        public bool used;
+
+        public BaseEventData(EventSystem eventSystem)
+        {
+        }
+
+        public void Use()
+        {
+            used = true;
+        }
+    }
+
+    public partial struct RaycastResult
+    {
+        public GameObject gameObject;
+        public Vector3 worldPosition;
+        public Vector2 screenPosition;
+
+        public bool isValid { get { return gameObject != null; } }
+    }
+
+    public partial class PointerEventData : BaseEventData
+    {
+        public enum InputButton
+        {
+            Left,
+            Right,
+            Middle
+        }
+
+        public Vector2 position;
+        public Vector2 delta;
+        public Vector2 pressPosition;
+        public InputButton button;
+        public int pointerId;
+        public int clickCount;
+        public bool dragging;
+        public GameObject pointerEnter;
+        public GameObject pointerPress;
+        public GameObject pointerDrag;
+        public RaycastResult pointerCurrentRaycast;
+        public RaycastResult pointerPressRaycast;
+
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        {
+        }
+    }
+
+    /// <summary>current is the last enabled EventSystem (null when the scene has none).</summary>
+    public partial class EventSystem : MonoBehaviour
+    {
+        public static EventSystem current { get; set; }
+
+        void OnEnable()
+        {
+            current = this;
+        }
+
+        void OnDisable()
+        {
+            if (current == this)
+                current = null;
+        }
+
+        /// <summary>No UI raycasts: the pointer is never reported over the UI.</summary>
+        public bool IsPointerOverGameObject(int pointerId = -1)
+        {
+            return false;
+        }
+    }
+}

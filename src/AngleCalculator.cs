@@ -13,9 +13,7 @@ public class AngleCalculator : MonoBehaviour
     void Update()
     {
         Vector3 a1 = forwardSource.transform.forward;
-        Vector3 a2 = targetObject.transform.position;
-        // The target position is read as a direction from the world origin, not from
-        // forwardSource. A target at the origin normalizes to zero, giving 90°.
+        Vector3 a2 = targetObject.transform.position - forwardSource.transform.position;
         float d = Vector3.Dot(a1, a2.normalized);
         // Acos gives radians 0..π, converted here to degrees 0..180.
         angle = Mathf.Acos(d) * 180 / Mathf.PI;

@@ -40,7 +40,7 @@ public class CurrencyEffect : MonoBehaviour
     {
         if (currencyType == CurrencyType.coin)
         {
-            coinText.text = "++" + NumToString(GameData.Instance.coinNum);
+            coinText.text = NumToString(GameData.Instance.coinNum);
         }
         else if (currencyType == CurrencyType.diamond)
         {

@@ -112,6 +112,7 @@ public class GamePanel : BasePanel
 
     void GameProgress()
     {
+        carDeltaPos = carTrans.position - startPos;
         if (gameModel == GameModel.OnePerson || gameModel == GameModel.Multiplayer)
         {
             // Progress uses |dx| + |dz| over the same measure of finish minus start, clamped to

@@ -92,6 +92,7 @@ public class LotteryPanel : BasePanel
         Closing = false;
         MrAdManager.Instance.ShowBanner();
         ButtonState();
+        SyncCount();
     }
     public void SyncCount()
     {
@@ -148,12 +149,17 @@ public class LotteryPanel : BasePanel
             doubleBtn.gameObject.SetActive(false);
             return;
         }
-        // With ads and fewer than 5 gems, the ad spin replaces the gem spin. Otherwise the buttons
-        // keep their current state.
-        if (GameData.Instance.diamondsNum < 5)
+        // With ads and fewer than 5 gems, the ad spin replaces the gem spin. Otherwise GaiLv picks
+        // the button.
+        if (GameData.Instance.diamondsNum < 5 || GaiLv())
         {
             rewardBtn.gameObject.SetActive(false);
             doubleBtn.gameObject.SetActive(true);
+        }
+        else
+        {
+            rewardBtn.gameObject.SetActive(true);
+            doubleBtn.gameObject.SetActive(false);
         }
     }
 
@@ -201,12 +207,12 @@ public class LotteryPanel : BasePanel
     }
     public void getrewardOnEnter() {
         getrewardPanel.SetActive(true);
-        DescpanelRoot.localScale = Vector3.zero;
+        getrewardpanelRoot.localScale = Vector3.zero;
         getrewardCG = getrewardPanel.GetOrAddComponent<CanvasGroup>();
         getrewardCG.DOKill();
         getrewardCG.alpha = 0;
         getrewardCG.DOFade(1, 0.2f).SetUpdate(true).SetEase(Ease.Linear);
-        DescpanelRoot.DOScale(Vector3.one, 0.2f).SetUpdate(true).SetEase(Ease.OutBack);
+        getrewardpanelRoot.DOScale(Vector3.one, 0.2f).SetUpdate(true).SetEase(Ease.OutBack);
         getrewardClosing = false;
         // Shows only the reward object whose index equals the enum value.
         for (int a = 0; a < rewards.Length; a++) {
@@ -222,7 +228,7 @@ public class LotteryPanel : BasePanel
         getrewardClosing = true;
         getrewardCG.DOKill();
         getrewardCG.DOFade(0, 0.2f).SetUpdate(true).SetEase(Ease.InBack);
-        DescpanelRoot.DOScale(Vector3.zero, 0.2f).SetUpdate(true).SetEase(Ease.InBack).OnComplete(() =>
+        getrewardpanelRoot.DOScale(Vector3.zero, 0.2f).SetUpdate(true).SetEase(Ease.InBack).OnComplete(() =>
         {
             getrewardPanel.SetActive(false);
             getrewardClosing = false;
@@ -257,6 +263,7 @@ public class LotteryPanel : BasePanel
         MrAdManager.Instance.ShowIncent(() =>
         {
             GameData.Instance.freeLotteryCount--;
+            SyncCount();
             RedPointManager.Instance.SyncPointState(RedPointManager.PointType.freeLottery);
             SoundControl.Instance.PlaySoundUI("GetAward");
             StartLottery();

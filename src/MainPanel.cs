@@ -266,8 +266,8 @@ public class MainPanel : BasePanel
             {
                 int maxcarlv = GameData.Instance.maxCarLevel;
                 var car = SlotManager.Instance.GetCarItemById(maxcarlv);
-                // The reward creates the quick-buy car.
-                SlotPanel.Instance.CreateCarItemByID(quickCar, true);
+                // The reward creates the offered bonus car.
+                SlotPanel.Instance.CreateCarItemByID(car.bonusCar_level, true);
 
                 //记录广告使用事件            
                 MrAdManager.Event("maingetadvcarz");

@@ -169,7 +169,7 @@ public class MapCreater : MonoBehaviour
             car.finishAngle = 180f;
         }
         Debug.Log("终点角度：" + car.finishAngle);
-        ((GamePanel)UIManager.Instance.GetPanel(PanelType.GamePanel)).InitGrogress(startPos, finishPos, carRoot.transform, GameModel.normal);
+        ((GamePanel)UIManager.Instance.GetPanel(PanelType.GamePanel)).InitGrogress(startPos, finishPos, carRoot.transform, GameModel.OnePerson);
         Debug.Log("多人模式路面宽度：" + roadCornerList[0].roadWidth);
 
         return roadObjs[0].transform.position;
@@ -344,6 +344,12 @@ public class MapCreater : MonoBehaviour
     public void ContinueGame()
     {
         Debug.Log("继续游戏");
+        MultiContinueGame();
+        Time.timeScale = 1;
+        if (normalModelWeatherType != 1)
+        {
+            SureCarStart();
+        }
     }
 
     public void MultiContinueGame()

@@ -153,7 +153,7 @@ namespace woodman
 			int currentLevel = Saver.GetInt("current_level", 1);
 			int currentSublevel = Saver.GetInt("current_sublevel", 1);
 			preGameLevelTitleText.text = "关卡 " + GetTotalLevelNum().ToString();
-			preGameLevelTitleText.gameObject.SetActive(false);
+			preGameLevelTitleText.gameObject.SetActive(true);
 			preGameLevelTitleText.color = Color.white;
 			preGameGoText.gameObject.SetActive(false);
 			wallObject.GetComponent<MeshRenderer>().enabled = true;
@@ -258,7 +258,7 @@ namespace woodman
 
 			IEnumerator PlayerWinPageAnimation()
 			{
-				winText.gameObject.SetActive(false);
+				winText.gameObject.SetActive(true);
 
 				yield return ZoomIn(winText.transform, 0.6f, 1f, 0.1f, Tools.Flavor.COS);
 				yield return new WaitForSeconds(0.25f);

@@ -50,6 +50,7 @@ namespace woodman {
 		
 		public void StopCycle() {
 			StopCoroutine(cycle);
+			visionOn = false;
 			ResetSigns();
 			HideAllSigns();
 			signCanvas.gameObject.SetActive(false);

@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Settings panel. Plain panel that shows and hides instantly, with no animation.
+/// </summary>
+public class SettingPanel : BasePanel
+{
+    public Button closeBtn;
+
+    void Awake()
+    {
+        closeBtn.onClick.AddListener(CloseBtnClick);
+    }
+
+    void CloseBtnClick()
+    {
+        OnExit();
+    }
+
+    public override void OnEnter()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public override void OnExit()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -40,12 +40,12 @@ public static class MainScene
         Panel<NewCarPanel>(canvas);
         Panel<OfflineRewardPanel>(canvas);
         Panel<SelectCarPanel>(canvas);
-        Panel<SettingPanel>(canvas);
-        Panel<ShopPanel>(canvas);
-        Panel<SuperAirPanel>(canvas);
-        Panel<TaskPanel>(canvas);
-        Panel<TimePropPanel>(canvas);
-        Panel<UpSpeedPanel>(canvas);
+        Panel<LuckyPanel>(canvas, "SettingPanel");
+        Panel<LuckyPanel>(canvas, "ShopPanel");
+        Panel<LuckyPanel>(canvas, "SuperAirPanel");
+        Panel<LuckyPanel>(canvas, "TaskPanel");
+        Panel<LuckyPanel>(canvas, "TimePropPanel");
+        Panel<LuckyPanel>(canvas, "UpSpeedPanel");
         Panel<UpgradeCarPanel>(canvas);
         BuildLotteryPanel(canvas);
 
@@ -211,9 +211,9 @@ public static class MainScene
         return lottery;
     }
 
-    static T Panel<T>(Transform canvas) where T : BasePanel
+    static T Panel<T>(Transform canvas, string name = null) where T : BasePanel
     {
-        T panel = Add<T>(typeof(T).Name, canvas);
+        T panel = Add<T>(name ?? typeof(T).Name, canvas);
         panel.gameObject.SetActive(false);
         return panel;
     }

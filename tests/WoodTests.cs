@@ -51,6 +51,7 @@ public class WoodTests
         Host.Click("Canvas/MainPanel/SpecialStartPanel/Root/NormalStart");
         Assert.True(course.gameObject.activeSelf);
         EngineHost.Run(0.6f);
+        Assert.True(course.preGameLevelTitleText.gameObject.activeSelf);
         Assert.False(course.titleSceneObject.activeSelf);
         Assert.True(course.gameSceneObject.activeSelf);
         Assert.Equal("关卡 1", course.preGameLevelTitleText.text);
@@ -88,6 +89,10 @@ public class WoodTests
         }
         EngineHost.Run(0.6f);
         Assert.Equal(start, human.transform.position.z, 2);
+        // Stopping the cycle while the guard looks ends its look.
+        Assert.True(course.wall.visionOn);
+        course.wall.StopCycle();
+        Assert.False(course.IsVisionOn());
     }
 
     [Fact]
@@ -102,6 +107,7 @@ public class WoodTests
         EngineHost.Frame();
         Assert.Same(course.players[0], course.finishOrder[0]);
         Assert.True(course.players[0].crown.activeSelf);
+        Assert.True(course.winText.gameObject.activeSelf);
         CompletePanel panel = SceneKit.Find("Canvas/CompletePanel").GetComponent<CompletePanel>();
         Assert.True(panel.gameObject.activeSelf);
         Assert.True(panel.ranks[0].GetChild(6).gameObject.activeSelf);

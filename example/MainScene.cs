@@ -64,8 +64,8 @@ public static class MainScene
         // Purchase guide: child 0 holds the two slots lifted into the guide.
         GuidePanelB guide = Add<GuidePanelB>("GuidePanelB", canvas);
         Go("GuideSlots", guide.transform);
-        Btn("QuickBuyBtn", guide.transform, guide.QuickBuyBtnClick);
-        guide.anim1Objs = new[] { Go("BuyFinger", guide.transform) };
+        Button quickBuy = Btn("QuickBuyBtn", guide.transform, guide.QuickBuyBtnClick);
+        guide.anim1Objs = new[] { Go("BuyFinger", guide.transform), quickBuy.gameObject };
         guide.anim2Objs = new[] { Go("MergeFinger", guide.transform) };
         guide.gameObject.SetActive(false);
         game.GuidePanelB = guide;

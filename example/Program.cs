@@ -1,7 +1,7 @@
 // The start: builds a scene, runs it on game time and takes typed commands from standard input.
 //   dotnet run --project example -- [game|attack|gamecar|angle|rotate] [--ads on|off] [--channel NAME] [--prefs FILE]
 // Commands, one per line: wait SECONDS | click PATH | drag FROMPATH TOPATH | hold KEY SECONDS |
-//   touch SECONDS | show PATH | call PATH Component.Method [ARGS...] | quit
+//   touch SECONDS | show PATH | call PATH Component.Method [ARGS...] | call PATH Component.field | quit
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -68,21 +68,29 @@ public static class Program
         }
     }
 
-    // call PATH Component.Method ARGS: a method nothing in the game calls, e.g. CritPanel.TriggerCritCar 3 4.
+    // call PATH Component.Method ARGS: a method nothing in the game calls, e.g. CritPanel.TriggerCritCar 3 4
+    // (a Vector3 takes three numbers); call PATH Component.field prints a public field.
     static void Call(string[] w)
     {
         string[] cm = w[2].Split('.');
         GameObject go = SceneKit.Find(w[1]) ?? throw new InvalidOperationException(w[1] + " not found");
         foreach (Component c in go.GetComponents<Component>())
         {
+            FieldInfo f = c.GetType().Name == cm[0] ? c.GetType().GetField(cm[1]) : null;
+            if (f != null)
+            {
+                Console.WriteLine(f.GetValue(c));
+                return;
+            }
             MethodInfo m = c.GetType().Name == cm[0] ? c.GetType().GetMethod(cm[1]) : null;
             if (m != null)
             {
                 ParameterInfo[] ps = m.GetParameters();
                 var values = new object[ps.Length];
-                for (int i = 0; i < ps.Length; i++)
+                for (int i = 0, k = 3; i < ps.Length; i++)
                 {
-                    values[i] = Convert.ChangeType(w[3 + i], ps[i].ParameterType, CultureInfo.InvariantCulture);
+                    values[i] = ps[i].ParameterType == typeof(Vector3) ? new Vector3(Num(w[k++]), Num(w[k++]), Num(w[k++]))
+                        : Convert.ChangeType(w[k++], ps[i].ParameterType, CultureInfo.InvariantCulture);
                 }
                 Console.WriteLine(m.Invoke(c, values) ?? "done");
                 return;

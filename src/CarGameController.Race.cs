@@ -44,6 +44,8 @@ public partial class CarGameController
         GuidePanel guide = FindObjectOfType<GuidePanel>();
         if (guide != null)
         {
+            isGuide = GuideStep.guide_drive_step5;
+            PlayerPrefs.SetInt("IsGuide", isGuide);
             guide.GameSuccess();
             guide.gameObject.SetActive(false);
         }

@@ -85,10 +85,9 @@ public partial class CarGameController : MonoBehaviour
         UpdataCarPreView(SlotManager.Instance.GetCarItemById(GameData.Instance.maxCarLevel));
         OfflineRewardManager.Instance.CheckOffLine();
 
-        //新玩家: 先驾驶引导, 下次进入时购买引导
+        //新玩家: 先驾驶引导(赢了才算完成), 之后进入时购买引导
         if (isGuide == 0)
         {
-            isGuide = GuideStep.guide_drive_step5;
             guidePanel.FirstGuideAnim();
         }
         else if (isGuide < GuideStep.guide_buy_end)

@@ -42,6 +42,7 @@ public class GamePanel : BasePanel
     bool isContinue;
     //是否继续游戏界面倒计时
     bool isContinueTimer;
+    Coroutine continueTimer;
     //是否在倒计时
     bool isTimer = false;
     #endregion
@@ -227,7 +228,7 @@ public class GamePanel : BasePanel
         isContinueTimer = true;
         isContinue = false;
         continuePanel.SetActive(true);
-        StartCoroutine(ContinueTimer());
+        continueTimer = StartCoroutine(ContinueTimer());
     }
     //继续界面倒计时
     IEnumerator ContinueTimer()
@@ -270,8 +271,9 @@ public class GamePanel : BasePanel
         Time.timeScale = 0;
         MrAdManager.Instance.ShowIncent(() =>
         {
-            StopCoroutine(ContinueTimer());
+            StopCoroutine(continueTimer);
             isContinue = true;
+            isGameStart = true;
             CarGameController.Instance.mapCreater.ContinueGame();
             Debug.Log("继续游戏");
             continuePanel.gameObject.SetActive(false);

@@ -37,5 +37,9 @@ public class NewCarPanel : BasePanel
         carImg.sprite = Resources.Load<Sprite>(item.SpritePath);
         carImg.SetNativeSize();
         levelTxt.text = "LV." + item.ID;
+        if (item.ID >= 10)
+        {
+            ((MainPanel)UIManager.Instance.GetPanel(PanelType.MainPanel)).UnlockTimeProp();
+        }
     }
 }

@@ -92,6 +92,19 @@ public class MainCoreTests
     }
 
     [Fact]
+    public void MergingTheFirstCarTenUnlocksTheTimeProp()
+    {
+        Load();
+        GameData.Instance.maxCarLevel = 9;
+        SlotPanel.Instance.CreateCarItemByID(9);
+        SlotPanel.Instance.CreateCarItemByID(9);
+        Assert.False(Main.timePropBtn.gameObject.activeSelf);
+        Host.Drag(Board + "Slot3", Board + "Slot2");
+        EngineHost.Run(0.5f);
+        Assert.True(Main.timePropBtn.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void DragMovesOrSwapsCars()
     {
         Load();

@@ -178,13 +178,14 @@ public class RaceTests
         Steer();
         EngineHost.Run(7f);
         Assert.False(guide.gameObject.activeSelf);
+        Assert.Equal(GuideStep.guide_drive_step5, PlayerPrefs.GetInt("IsGuide"));
         Assert.True(Shown("Canvas/ClgResultPanel"));
         Assert.Equal(2, GameData.Instance.currentLevelID);
     }
 
     // Mended slips: StarGame handed GamePanel GameModel.normal and GamePanel never measured the car,
     // so the progress stayed empty/0%; ContinueGame only logged, leaving the car off the road and
-    // time stopped.
+    // time stopped; the continue left the progress blank.
     [Fact]
     public void RaceSlipsProgressAndContinue()
     {
@@ -197,5 +198,7 @@ public class RaceTests
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Car.activeSelf);
         Assert.True(CarController.OnRoad(Map.roadObjs, Car.transform.position));
+        EngineHost.Run(0.5f);
+        Assert.Matches("%$", Game.grogressTxt.text);
     }
 }

@@ -39,6 +39,8 @@ namespace woodman
         {
             foreach (Player player in course.players)
             {
+                // Runners still on the course stop, so none finishes into the next race.
+                player.state = PlayerState.Idle;
                 player.gameObject.SetActive(false);
             }
             course.gameObject.SetActive(false);

@@ -70,33 +70,13 @@ public static class SceneKit
 
     public static GameObject Find(string path)
     {
-        string[] parts = path.Trim('/').Split('/');
+        string[] parts = path.Trim('/').Split('/', 2);
         foreach (GameObject root in EngineHost.Roots())
         {
-            if (root.name != parts[0])
-            {
-                continue;
-            }
-            Transform t = root.transform;
-            for (int i = 1; t != null && i < parts.Length; i++)
-            {
-                t = Child(t, parts[i]);
-            }
+            Transform t = root.name != parts[0] ? null : parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
             if (t != null)
             {
                 return t.gameObject;
-            }
-        }
-        return null;
-    }
-
-    static Transform Child(Transform t, string name)
-    {
-        for (int i = 0; i < t.childCount; i++)
-        {
-            if (t.GetChild(i).name == name)
-            {
-                return t.GetChild(i);
             }
         }
         return null;

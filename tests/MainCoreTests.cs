@@ -1,6 +1,5 @@
 // Jobs 1-8 of the merge-car main screen and the save, through the scene the example builds.
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -11,13 +10,14 @@ public class MainCoreTests
     // A fresh save; past the purchase guide unless newPlayer.
     static void Load(bool newPlayer = false)
     {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
-        SdkSettings.AdsOn = true;
-        if (!newPlayer)
+        TestScene.Load(() =>
         {
-            PlayerPrefs.SetInt("IsGuide", GuideStep.guide_buy_end);
-        }
-        Reload();
+            if (!newPlayer)
+            {
+                PlayerPrefs.SetInt("IsGuide", GuideStep.guide_buy_end);
+            }
+            GameScene.Build();
+        });
     }
 
     static void Reload()

@@ -1,6 +1,5 @@
 // Jobs 18-23 (the car races) and the mended race slips, through the scene the example builds.
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,12 +7,11 @@ public class RaceTests
 {
     static void Load(int level = 1, int guide = GuideStep.guide_buy_end)
     {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
-        PlayerPrefs.SetInt("IsGuide", guide);
-        SdkSettings.AdsOn = true;
-        SdkSettings.Channel = "default";
-        EngineHost.LoadScene(GameScene.Build);
-        EngineHost.Run(1f);
+        TestScene.Load(() =>
+        {
+            PlayerPrefs.SetInt("IsGuide", guide);
+            GameScene.Build();
+        });
         GameData.Instance.currentLevelID = level;
     }
 

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using woodman;
@@ -12,13 +11,10 @@ public class WoodTests
 
     void Load()
     {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
-        SdkSettings.AdsOn = true;
         Course.isAddSpeed = false;
         CompletePanel.ClearAll();
         UnityEngine.Random.InitState(3);
-        EngineHost.LoadScene(GameScene.Build);
-        EngineHost.Run(1f);
+        TestScene.Load();
         course = SceneKit.Find("Course").GetComponent<Course>();
     }
 

@@ -18,11 +18,6 @@ namespace UnityEngine
             return true;
         }
 
-        public bool IsPlaying(string animation)
-        {
-            return playing == animation;
-        }
-
         public void Stop()
         {
             playing = null;
@@ -35,32 +30,16 @@ namespace UnityEngine
         }
     }
 
-    public partial struct AnimatorStateInfo
-    {
-        internal string state;
-
-        public bool IsName(string name)
-        {
-            return state == name;
-        }
-    }
-
-    /// <summary>Keeps the parameters (a trigger reads as a true bool until reset) and the state last Play()ed.</summary>
+    /// <summary>Keeps the parameters.</summary>
     public partial class Animator : Behaviour
     {
         [NonSerialized]
         Dictionary<string, object> values = new Dictionary<string, object>();
-        string state;
         public float speed = 1f;
 
         public void SetBool(string name, bool value) { values[name] = value; }
         public void SetFloat(string name, float value) { values[name] = value; }
-        public void SetInteger(string name, int value) { values[name] = value; }
-        public void SetTrigger(string name) { values[name] = true; }
-        public void ResetTrigger(string name) { values[name] = false; }
-        public bool GetBool(string name) { return Get(name, false); }
         public float GetFloat(string name) { return Get(name, 0f); }
-        public int GetInteger(string name) { return Get(name, 0); }
 
         T Get<T>(string name, T none)
         {
@@ -70,12 +49,6 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
         {
-            state = stateName;
-        }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
-        {
-            return new AnimatorStateInfo { state = state };
         }
     }
 
@@ -129,13 +102,6 @@ namespace UnityEngine
 
         public Keyframe this[int index] { get { return list[index]; } }
 
-        public int AddKey(float time, float value)
-        {
-            list.Add(new Keyframe(time, value));
-            keys = list.ToArray();
-            return list.FindIndex(k => k.time == time);
-        }
-
         public float Evaluate(float time)
         {
             if (list.Count == 0)
@@ -159,11 +125,6 @@ namespace UnityEngine
         {
             float t = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
     }
 }

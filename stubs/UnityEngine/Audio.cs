@@ -45,8 +45,6 @@ namespace UnityEngine
 
         public AudioClip clip;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         public float pitch = 1f;
         float vol = 1f;
         bool playing;
@@ -76,11 +74,6 @@ namespace UnityEngine
         public void Pause()
         {
             playing = false;
-        }
-
-        public void UnPause()
-        {
-            playing = clip != null;
         }
     }
 }

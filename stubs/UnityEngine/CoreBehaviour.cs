@@ -105,8 +105,6 @@ namespace UnityEngine
                 if (c.owner == this)
                     c.done = true;
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     // Per-type cache of the message methods (they may be private, and declared on a base class).

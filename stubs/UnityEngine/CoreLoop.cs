@@ -137,19 +137,14 @@ namespace UnityEngine
 
     public static partial class Time
     {
-        internal static double timeD, unscaledTimeD, realtimeD, fixedAccum, levelStart;
+        internal static double timeD, fixedAccum;
         internal static bool inFixed;
         static float scale = 1f, delta;
 
         public static float time => (float)timeD;
-        public static float unscaledTime => (float)unscaledTimeD;
-        public static float realtimeSinceStartup => (float)realtimeD;
-        public static float timeSinceLevelLoad => (float)timeD;
         public static float deltaTime => inFixed ? fixedDeltaTime : delta;
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float smoothDeltaTime => delta;
         public static int frameCount { get; private set; }
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
 
@@ -158,7 +153,7 @@ namespace UnityEngine
             scale = 1f;
             delta = 0;
             unscaledDeltaTime = 0;
-            timeD = unscaledTimeD = fixedAccum = 0;
+            timeD = fixedAccum = 0;
             frameCount = 0;
         }
 
@@ -168,8 +163,6 @@ namespace UnityEngine
             unscaledDeltaTime = EngineHost.FrameTime;
             delta = EngineHost.FrameTime * scale;
             timeD += delta;
-            unscaledTimeD += EngineHost.FrameTime;
-            realtimeD += EngineHost.FrameTime;
         }
     }
 }

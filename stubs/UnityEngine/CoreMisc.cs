@@ -38,9 +38,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => keys.TryGetValue(key, out bool d) && d;
         public static bool GetKeyDown(KeyCode key) => GetKey(key) && Changed(key);
         public static bool GetKeyUp(KeyCode key) => !GetKey(key) && Changed(key);
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         static bool Changed(KeyCode key) => changed.TryGetValue(key, out int f) && f == Time.frameCount;
 
         internal static void Reset()
@@ -101,18 +98,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            store = new Store();
-            Save();
-        }
-
         public static void Save()
         {
             if (path != null)
@@ -134,9 +119,6 @@ namespace UnityEngine
         public static void LogWarning(object message) => EngineHost.WriteLog("Warning: " + Str(message));
         public static void LogError(object message) => EngineHost.WriteLog("Error: " + Str(message));
         public static void LogException(Exception e) => LogError(e);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
         static string Str(object o) => o == null ? "Null" : o.ToString();
     }
 
@@ -207,28 +189,13 @@ namespace UnityEngine
     public sealed partial class SerializeField : Attribute
     {
     }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed partial class RequireComponent : Attribute
-    {
-        public Type m_Type0, m_Type1;
-        public RequireComponent(Type type) { m_Type0 = type; }
-        public RequireComponent(Type type, Type type2) { m_Type0 = type; m_Type1 = type2; }
-    }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public partial struct Scene
-    {
-        public string name => "Main";
-        public int buildIndex => EngineHost.LoadedLevel;
-    }
-
     public static partial class SceneManager
     {
         public static void LoadScene(int index) => Application.LoadLevel(index);
         public static void LoadScene(string name) => Application.LoadLevel(0);
-        public static Scene GetActiveScene() => new Scene();
     }
 }

@@ -63,8 +63,6 @@ namespace UnityEngine
                 obj.destroyed = true;
         }
 
-        public static void DontDestroyOnLoad(Object target) { }
-
         public static T FindObjectOfType<T>() where T : Object
         {
             T[] all = FindObjectsOfType<T>();
@@ -169,10 +167,6 @@ namespace UnityEngine
                     transform.ConvertToRect();
                 return transform;
             }
-            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type need in new[] { rc.m_Type0, rc.m_Type1 })
-                    if (need != null && GetComponent(need) == null)
-                        AddComponent(need);
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             components.Add(c);

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): AndroidJavaClass/AndroidJavaObject, answering as a phone with
 // haptics would. Not Unity's code; only the members the game uses.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,7 +8,7 @@ namespace UnityEngine
     /// "name(arg, ...)", e.g. "performHapticFeedback(1)" or "vibrate(50)". Answers: static int fields of
     /// HapticFeedbackConstants by their Android values; object fields and getSystemService give objects
     /// (currentActivity, mUnityPlayer, vibrator); bool calls (performHapticFeedback, hasVibrator) true.</summary>
-    public partial class AndroidJavaObject : IDisposable
+    public partial class AndroidJavaObject
     {
         public static readonly List<string> Calls = new List<string>();
 
@@ -39,13 +38,7 @@ namespace UnityEngine
         public T Get<T>(string fieldName) { return Answer<T>(fieldName); }
         public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName); }
         public void Call(string methodName, params object[] args) { Record(methodName, args); }
-        public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return Answer<T>(Record(methodName, args)); }
-        public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(Record(methodName, args)); }
-
-        public void Dispose()
-        {
-        }
 
         static string Record(string methodName, object[] args)
         {

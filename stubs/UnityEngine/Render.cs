@@ -29,7 +29,6 @@ namespace UnityEngine
     public partial struct CombineInstance
     {
         public Mesh mesh;
-        public int subMeshIndex;
         public Matrix4x4 transform;
     }
 
@@ -38,16 +37,12 @@ namespace UnityEngine
     {
         List<Vector3> verts = new List<Vector3>();
         List<Vector3> norms = new List<Vector3>();
-        List<Vector2> uvs = new List<Vector2>();
         List<int> tris = new List<int>();
         internal MeshFilter owner;
 
         public Vector3[] vertices { get { return verts.ToArray(); } set { verts = new List<Vector3>(value ?? new Vector3[0]); } }
         public Vector3[] normals { get { return norms.ToArray(); } set { norms = new List<Vector3>(value ?? new Vector3[0]); } }
-        public Vector2[] uv { get { return uvs.ToArray(); } set { uvs = new List<Vector2>(value ?? new Vector2[0]); } }
         public int[] triangles { get { return tris.ToArray(); } set { tris = new List<int>(value ?? new int[0]); } }
-        public int vertexCount { get { return verts.Count; } }
-        public int subMeshCount { get { return 1; } set { } }
 
         public void GetVertices(List<Vector3> list) { list.Clear(); list.AddRange(verts); }
         public void GetNormals(List<Vector3> list) { list.Clear(); list.AddRange(norms); }
@@ -55,7 +50,6 @@ namespace UnityEngine
         public int[] GetTriangles(int submesh) { return tris.ToArray(); }
         public void SetVertices(List<Vector3> list) { verts = new List<Vector3>(list); }
         public void SetNormals(List<Vector3> list) { norms = new List<Vector3>(list); }
-        public void SetUVs(int channel, List<Vector2> list) { uvs = new List<Vector2>(list); }
         public void SetTriangles(int[] list, int submesh) { tris = new List<int>(list); }
         public void SetTriangles(List<int> list, int submesh) { tris = new List<int>(list); }
 
@@ -63,11 +57,10 @@ namespace UnityEngine
         {
             verts.Clear();
             norms.Clear();
-            uvs.Clear();
             tris.Clear();
         }
 
-        /// <summary>Always computed from the vertices, so RecalculateBounds has nothing to do.</summary>
+        /// <summary>Always computed from the vertices.</summary>
         public Bounds bounds
         {
             get
@@ -84,25 +77,6 @@ namespace UnityEngine
             }
         }
 
-        public void RecalculateBounds()
-        {
-        }
-
-        public void RecalculateNormals()
-        {
-            Vector3[] n = new Vector3[verts.Count];
-            for (int i = 0; i + 2 < tris.Count; i += 3)
-            {
-                Vector3 face = Vector3.Cross(verts[tris[i + 1]] - verts[tris[i]], verts[tris[i + 2]] - verts[tris[i]]);
-                n[tris[i]] += face;
-                n[tris[i + 1]] += face;
-                n[tris[i + 2]] += face;
-            }
-            norms = new List<Vector3>();
-            foreach (Vector3 v in n)
-                norms.Add(v.normalized);
-        }
-
         /// <summary>Appends every instance's mesh moved by its matrix (when useMatrices) into this one mesh.</summary>
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true, bool hasLightmapData = false)
         {
@@ -117,8 +91,6 @@ namespace UnityEngine
                     verts.Add(useMatrices ? ci.transform.MultiplyPoint3x4(v) : v);
                 for (int i = 0; i < m.verts.Count; i++)
                     norms.Add(i >= m.norms.Count ? Vector3.zero : useMatrices ? ci.transform.MultiplyVector(m.norms[i]).normalized : m.norms[i]);
-                for (int i = 0; i < m.verts.Count; i++)
-                    uvs.Add(i < m.uvs.Count ? m.uvs[i] : Vector2.zero);
                 foreach (int t in m.tris)
                     tris.Add(start + t);
             }
@@ -130,7 +102,6 @@ namespace UnityEngine
             m.name = name + " Instance";
             m.verts = new List<Vector3>(verts);
             m.norms = new List<Vector3>(norms);
-            m.uvs = new List<Vector2>(uvs);
             m.tris = new List<int>(tris);
             return m;
         }
@@ -268,9 +239,6 @@ namespace UnityEngine
     public partial class Camera : Behaviour
     {
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public float fieldOfView = 60f;
-        public bool orthographic;
-        public float orthographicSize = 5f;
 
         /// <summary>The first enabled camera tagged "MainCamera", else the first enabled camera.</summary>
         public static Camera main
@@ -300,7 +268,6 @@ namespace UnityEngine
 
     public partial class Canvas : Behaviour
     {
-        public int sortingOrder;
     }
 
     /// <summary>interactable/blocksRaycasts are honoured by Button.OnPointerClick for the buttons under it.</summary>
@@ -321,8 +288,6 @@ namespace UnityEngine
         bool paused;
 
         public bool isPlaying { get { return playing && !paused; } }
-        public bool isPaused { get { return paused; } }
-        public bool isStopped { get { return !playing; } }
 
         public void Play(bool withChildren = true)
         {

@@ -30,36 +30,11 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public partial struct RaycastResult
-    {
-        public GameObject gameObject;
-        public Vector3 worldPosition;
-        public Vector2 screenPosition;
-
-        public bool isValid { get { return gameObject != null; } }
-    }
-
     public partial class PointerEventData : BaseEventData
     {
-        public enum InputButton
-        {
-            Left,
-            Right,
-            Middle
-        }
-
         public Vector2 position;
-        public Vector2 delta;
         public Vector2 pressPosition;
-        public InputButton button;
-        public int pointerId;
-        public int clickCount;
         public bool dragging;
-        public GameObject pointerEnter;
-        public GameObject pointerPress;
-        public GameObject pointerDrag;
-        public RaycastResult pointerCurrentRaycast;
-        public RaycastResult pointerPressRaycast;
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
@@ -80,12 +55,6 @@ namespace UnityEngine.EventSystems
         {
             if (current == this)
                 current = null;
-        }
-
-        /// <summary>No UI raycasts: the pointer is never reported over the UI.</summary>
-        public bool IsPointerOverGameObject(int pointerId = -1)
-        {
-            return false;
         }
     }
 }

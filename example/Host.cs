@@ -13,11 +13,11 @@ public static class Host
     {
         GameObject go = Need(path);
         Button button = go.GetComponent<Button>();
-        if (button == null || !button.enabled || !button.IsInteractable())
+        if (button == null || !button.enabled || !button.interactable || !button.Groups(true))
         {
             throw new InvalidOperationException(path + " is not an interactable button");
         }
-        button.onClick.Invoke();
+        button.OnPointerClick(new PointerEventData(EventSystem.current));
     }
 
     // Unity's order for a drag: down on the source, drag events while the pointer moves (exit the

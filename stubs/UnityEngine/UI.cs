@@ -98,7 +98,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>Whether the CanvasGroups above allow it: interactable, and when raycast also blocksRaycasts.</summary>
-        internal bool Groups(bool raycast)
+        public bool Groups(bool raycast)
         {
             for (Transform t = transform; t != null; t = t.parent)
             {

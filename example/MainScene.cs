@@ -59,6 +59,10 @@ public static class MainScene
         crit.panelBg = Add<Image>("panelBg", crit.transform);
         crit.panel = Go("panel", crit.panelBg.transform).transform;
         Btn("GetBtn", crit.panel, crit.GetBtnClick);
+        crit.nowImg = Add<Image>("nowImg", crit.panel);
+        crit.nowTxt = Add<Text>("nowTxt", crit.panel);
+        crit.targetImg = Add<Image>("targetImg", crit.panel);
+        crit.targetTxt = Add<Text>("targetTxt", crit.panel);
         crit.panelBg.gameObject.SetActive(false);
 
         // Purchase guide: child 0 holds the two slots lifted into the guide.

@@ -152,6 +152,7 @@ public class AirBagPanel : BasePanel
         }
 
         GameData.Instance.diamondsNum -= 3;
+        CarGameController.EventDispatcher.DispatchEvent<double>("event_updatecoin", GameData.Instance.coinNum);
         SoundControl.Instance.PlaySoundUI("GetAward");
 
         switch (lotteryGift)

@@ -137,9 +137,8 @@ public class ItemUI : MonoBehaviour
         // the 0.3 s move ends.
         outputcoin_recttrans.localPosition = Vector3.zero;
         outputcoin_text.enabled = true;
-        // The amount is per-second output times the elapsed seconds, so the interval changes how
-        // often coins are shown and paid, not the amount per second.
-        decimal outputcoin = item.OutputGold_second * (decimal)time;
+        // The amount is per-second output times the elapsed seconds times the boost.
+        decimal outputcoin = item.OutputGold_second * (decimal)(time * BuyCarManager.Instance.coinSpeed);
         string outputcoin_unit="";
 
         // Shown with two decimals, e.g. 1234567 appears as "1.23m". At 10^15 and above the text is

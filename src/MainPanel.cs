@@ -334,6 +334,7 @@ public class MainPanel : BasePanel
             Debug.Log("购买成功");
 
             GameData.Instance.coinNum -= quickCarNeedCoin;
+            CarGameController.EventDispatcher.DispatchEvent<double>("event_updatecoin", GameData.Instance.coinNum);
             // Purchase count is stored per car id under "CarBuyCount" + id.
             int count = PlayerPrefs.GetInt("CarBuyCount" + quickCar, 0);
             count++;
@@ -371,6 +372,7 @@ public class MainPanel : BasePanel
         if (canCreate)
         {
             GameData.Instance.coinNum -= quickCarNeedCoin;
+            CarGameController.EventDispatcher.DispatchEvent<double>("event_updatecoin", GameData.Instance.coinNum);
             int count = PlayerPrefs.GetInt("CarBuyCount" + quickCar, 0);
             count++;
             PlayerPrefs.SetInt("CarBuyCount" + quickCar, count);

@@ -54,6 +54,7 @@ public class MainCoreTests
         Load();
         Host.Click("Canvas/MainPanel/buyCatrItem");
         Assert.Equal(200, GameData.Instance.coinNum);
+        Assert.Equal("200", Main.coinBgTxt.text);
         Assert.Equal(1, Car(2));
         Assert.Equal("115", Main.buyCarText.text);
 
@@ -66,6 +67,17 @@ public class MainCoreTests
         Assert.Equal(-1, Car(3));
         Assert.True(Main.BuyNoMoneyPanel.activeSelf);
         Assert.Equal("LV.6", Main.FreeAnimalLevel.text);
+        Host.Click("Canvas/MainPanel/BuyNoMoneyPanel/GetFreeBtn");
+        Assert.Equal(6, Car(3));
+
+        GameData.Instance.coinNum = 1000;
+        for (int slot = 4; slot <= 12; slot++)
+        {
+            SlotPanel.Instance.CreateCarItemByID(1);
+        }
+        Host.Click("Canvas/MainPanel/buyCatrItem");
+        Assert.Equal("车位已满", TipManager.ins.tipText.text);
+        Assert.Equal(1000, GameData.Instance.coinNum);
     }
 
     [Fact]

@@ -41,6 +41,7 @@ public class MainPanelsTests
         AirBagPanel bag = (AirBagPanel)UIManager.Instance.GetPanel(PanelType.AirBagPanel);
         Assert.True(bag.gameObject.activeSelf);
         Host.Click("Canvas/AirBagPanel/rewardBtn");
+        Assert.Equal("7", Main.userDiamondTxt.text);
         EngineHost.Run(0.5f);
         Assert.False(bag.gameObject.activeSelf);
         Assert.Equal(7, GameData.Instance.diamondsNum);
@@ -102,6 +103,9 @@ public class MainPanelsTests
         Assert.Equal("x200%", Main.speedText.text);
         Assert.Equal("2/秒", Main.coinSpeedTxt.text);
         Assert.StartsWith("04:5", Main.speedTime.text);
+        double coins = GameData.Instance.coinNum;
+        EngineHost.Run(3f);
+        Assert.InRange(GameData.Instance.coinNum - coins, 4.5, 6.5);
         CarGameController.Instance.Addup5SpeedTime();
         EngineHost.Run(1.1f);
         Assert.True(Main.Speed5Eff.activeSelf);
@@ -144,6 +148,7 @@ public class MainPanelsTests
         Host.Click("Canvas/CritPanel/panelBg/panel/GetBtn");
         EngineHost.Run(0.5f);
         Assert.False(crit.panelBg.gameObject.activeSelf);
+        Assert.False(crit.nowTxt.gameObject.activeInHierarchy || crit.targetImg.gameObject.activeInHierarchy);
     }
 
     [Fact]
@@ -217,18 +222,11 @@ public class MainPanelsTests
         Assert.True(Wheel.DescpanelRoot.localScale == Vector3.one);
     }
 
-    // The free-car offer creates the offered bonus car (LV.6 at car level 8, not the quick-buy
-    // LV.4); the coin effect writes the plain balance.
+    // The coin effect writes the plain balance.
     [Fact]
-    public void FreeCarAndCoinLabelSlipsAreMended()
+    public void CoinEffectWritesThePlainBalance()
     {
-        Load("{maxCarLevel:8, slotCars:[0]}");
-        for (int i = 0; i < 4; i++)
-        {
-            Host.Click("Canvas/MainPanel/buyCatrItem");
-        }
-        Host.Click("Canvas/MainPanel/BuyNoMoneyPanel/GetFreeBtn");
-        Assert.Equal(6, SlotPanel.Instance.slotList[0].GetItemId());
+        Load();
         CurrencyEffect.PlayEffect(CurrencyEffect.CurrencyType.coin, 30, Vector3.zero);
         EngineHost.Run(1.3f);
         Assert.Equal("300", SceneKit.Find("Canvas/MainPanel/coinBgTxt/CoinTxt").GetComponent<Text>().text);

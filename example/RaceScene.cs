@@ -34,8 +34,9 @@ public static class RaceScene
         GameObject car = Go("CarParent", null, typeof(CarController), typeof(Rigidbody), typeof(BoxCollider));
         car.GetComponent<Rigidbody>().isKinematic = true;
         car.GetComponent<BoxCollider>().size = new Vector3(2, 1, 4);
-        Go("Front1", car.transform).transform.localPosition = new Vector3(-0.6f, 0.5f, 2);
-        Go("Front2", car.transform).transform.localPosition = new Vector3(0.6f, 0.5f, 2);
+        Transform body = Go("Car", car.transform).transform;
+        Go("Front1", body).transform.localPosition = new Vector3(-0.6f, 0.5f, 2);
+        Go("Front2", body).transform.localPosition = new Vector3(0.6f, 0.5f, 2);
         car.SetActive(false);
         map.carRoot = car;
 
@@ -61,7 +62,7 @@ public static class RaceScene
         lightning.startValue = 1;
         lightning.endValue = 3;
         lightning.singletime = 0.3f;
-        lightning.curve = new AnimationCurve(new Keyframe { time = 0, value = 0 }, new Keyframe { time = 1, value = 1 });
+        lightning.curve = new AnimationCurve(new Keyframe { time = 0, value = 0 }, new Keyframe { time = 0.5f, value = 1 }, new Keyframe { time = 1, value = 0 });
         foreach (GameObject w in challenge.weatherObjs)
         {
             w.SetActive(false);
@@ -110,7 +111,6 @@ public static class RaceScene
         guide.anim1Objs = new[] { guide.playBtn.gameObject, Go("Hand", guide.transform) };
         guide.anim2Objs = new[] { Go("Road", guide.transform), Go("TipBg", guide.transform), Go("Finger", guide.transform), Go("StartBtn", guide.transform, typeof(Button)) };
         Button start = guide.anim2Objs[3].GetComponent<Button>();
-        start.onClick.AddListener(() => map.StarGame());
         start.onClick.AddListener(guide.GamePlayBtnClick);
         foreach (GameObject o in guide.anim2Objs)
         {

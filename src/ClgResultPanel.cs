@@ -135,6 +135,7 @@ public class ClgResultPanel : BasePanel
         OnEnter();
 
         // Diamonds stay 0 when the table has no row for the current level.
+        rewardCoinNum = 0;
         rewardDiamondNum = 0;
 
         roadData config = Table<roadData>.Find(GameData.Instance.currentLevelID);

@@ -34,7 +34,7 @@ public class EndLessMapCreater : MonoBehaviour
 
     void Start()
     {
-        carChallenge.InitLight(CarGameController.Instance.mapCreater.carRoot.transform);
+        carChallenge.InitLight(CarGameController.Instance.mapCreater.carRoot.transform.Find("Car"));
     }
 
     /// <summary>

@@ -146,6 +146,7 @@ public class GuidePanel : MonoBehaviour
         gameTipTxt.gameObject.SetActive(true);
         // Only the backing image is hidden; the panel stays active for the later fail prompt.
         this.img.enabled = false;
+        CarGameController.Instance.mapCreater.StarGame();
         UIManager.Instance.GetPanel(PanelType.GamePanel).OnEnter();
     }
 

@@ -83,7 +83,9 @@ public class RaceTests
     {
         Load();
         StartOneCarRace();
-        EngineHost.Run(6.5f);
+        EngineHost.Run(4f);
+        Assert.Matches("^[1-9][0-9]%$", Game.grogressTxt.text);
+        EngineHost.Run(2.5f);
         Assert.True(Shown("Canvas/GamePanel/ContinuePanel"));
         Assert.False(Car.activeSelf);
         Assert.Equal("3", Game.continueTimerTxt.text);
@@ -97,9 +99,15 @@ public class RaceTests
         Assert.Contains(back, Map.safePoints);
         EngineHost.Run(0.5f);
         Assert.True(Car.transform.position.x > back.x + 5);
+        Assert.Matches("%$", Game.grogressTxt.text);
 
+        // With ads off the video fails: time runs on and the countdown ends the race.
         EngineHost.Run(3f);
         Assert.True(Shown("Canvas/GamePanel/ContinuePanel"));
+        SdkSettings.AdsOn = false;
+        Host.Click("Canvas/GamePanel/ContinuePanel/ContinueBtn");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Car.activeSelf);
         EngineHost.Run(3.5f);
         Assert.False(Shown("Canvas/GamePanel"));
         Assert.Equal("挑战失败", Tip);
@@ -131,6 +139,12 @@ public class RaceTests
         Host.Click("Canvas/ClgResultPanel/doubleBtn");
         Assert.Equal(coins + 2 * (double)endless.getCoin, GameData.Instance.coinNum);
         Assert.Equal(14, GameData.Instance.diamondsNum);
+
+        // A one-car win after the run pays the level's diamonds and no coins of the run.
+        coins = GameData.Instance.coinNum;
+        CarGameController.Instance.GameSuccess();
+        Host.Click("Canvas/ClgResultPanel/rewardBtn");
+        Assert.Equal(coins, GameData.Instance.coinNum);
     }
 
     [Fact]
@@ -147,6 +161,7 @@ public class RaceTests
         StartOneCarRace();
         EngineHost.Run(1.5f);
         Assert.True(weather.light1.gameObject.activeSelf);
+        Assert.Equal(Car.transform, weather.light1.parent);
         Assert.Equal(Color.black, weather.dirLight.color);
 
         GameData.Instance.currentLevelID = 35;
@@ -156,6 +171,14 @@ public class RaceTests
         Assert.True(weather.weatherObjs[0].activeInHierarchy);
         Assert.True(TimerManager.IsHaveTimer("LightningTimer"));
         Assert.NotEmpty(Map.musicEff.PointList);
+        float intensity = weather.dirLight.intensity;
+        for (int i = 0; i < 600 && weather.dirLight.intensity == intensity; i++)
+        {
+            EngineHost.Frame();
+        }
+        Assert.NotEqual(intensity, weather.dirLight.intensity);
+        EngineHost.Run(0.7f);
+        Assert.Equal(intensity, weather.dirLight.intensity);
     }
 
     [Fact]
@@ -165,6 +188,7 @@ public class RaceTests
         GuidePanel guide = SceneKit.Find("Canvas/GuidePanel").GetComponent<GuidePanel>();
         Assert.True(guide.gameObject.activeSelf);
         Host.Click("Canvas/GuidePanel/PlayBtn");
+        Assert.Throws<InvalidOperationException>(() => Host.Click("Canvas/MainPanel/buyCatrItem"));
         EngineHost.Run(1.6f);
         Host.Click("Canvas/GuidePanel/StartBtn");
         EngineHost.Run(11f);
@@ -173,30 +197,12 @@ public class RaceTests
         Assert.True(Shown("Canvas/GuidePanel/StartBtn"));
 
         Host.Click("Canvas/GuidePanel/StartBtn");
+        Assert.Equal(Map.startPos, Car.transform.position);
         Steer();
         EngineHost.Run(7f);
         Assert.False(guide.gameObject.activeSelf);
         Assert.Equal(GuideStep.guide_drive_step5, PlayerPrefs.GetInt("IsGuide"));
         Assert.True(Shown("Canvas/ClgResultPanel"));
         Assert.Equal(2, GameData.Instance.currentLevelID);
-    }
-
-    // Mended slips: StarGame handed GamePanel GameModel.normal and GamePanel never measured the car,
-    // so the progress stayed empty/0%; ContinueGame only logged, leaving the car off the road and
-    // time stopped; the continue left the progress blank.
-    [Fact]
-    public void RaceSlipsProgressAndContinue()
-    {
-        Load();
-        StartOneCarRace();
-        EngineHost.Run(4f);
-        Assert.Matches("^[1-9][0-9]%$", Game.grogressTxt.text);
-        EngineHost.Run(2.5f);
-        Host.Click("Canvas/GamePanel/ContinuePanel/ContinueBtn");
-        Assert.Equal(1f, Time.timeScale);
-        Assert.True(Car.activeSelf);
-        Assert.True(CarController.OnRoad(Map.roadObjs, Car.transform.position));
-        EngineHost.Run(0.5f);
-        Assert.Matches("%$", Game.grogressTxt.text);
     }
 }

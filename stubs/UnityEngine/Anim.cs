@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Animation, Animator, AnimationCurve, Keyframe.
 // Not Unity's code; only the members the game uses. No clips exist: these record what is asked.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,11 +17,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void Stop()
-        {
-            playing = null;
-        }
-
         public void Stop(string animation)
         {
             if (playing == animation)
@@ -30,26 +24,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Keeps the parameters.</summary>
+    /// <summary>Takes the parameters; nothing reads them back.</summary>
     public partial class Animator : Behaviour
     {
-        [NonSerialized]
-        Dictionary<string, object> values = new Dictionary<string, object>();
-        public float speed = 1f;
-
-        public void SetBool(string name, bool value) { values[name] = value; }
-        public void SetFloat(string name, float value) { values[name] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
-
-        T Get<T>(string name, T none)
-        {
-            object v;
-            return values.TryGetValue(name, out v) ? (T)v : none;
-        }
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
-        {
-        }
+        public void SetBool(string name, bool value) { }
+        public void SetFloat(string name, float value) { }
     }
 
     public partial struct Keyframe
@@ -72,9 +51,8 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Evaluate is Unity's cubic Hermite between keys with their tangents: linear for Linear()
-    /// curves, smooth (flat tangents) for keys made with Keyframe(time, value). Clamped outside the keys;
-    /// 0 with no keys.</summary>
+    /// <summary>Evaluate is Unity's cubic Hermite between keys with their tangents: smooth (flat tangents)
+    /// for keys made with Keyframe(time, value). Clamped outside the keys; 0 with no keys.</summary>
     public partial class AnimationCurve
     {
         List<Keyframe> list = new List<Keyframe>();
@@ -98,10 +76,6 @@ namespace UnityEngine
             }
         }
 
-        public int length { get { return list.Count; } }
-
-        public Keyframe this[int index] { get { return list[index]; } }
-
         public float Evaluate(float time)
         {
             if (list.Count == 0)
@@ -119,12 +93,6 @@ namespace UnityEngine
                     + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
             }
             return list[list.Count - 1].value;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float t = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
         }
     }
 }

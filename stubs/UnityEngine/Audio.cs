@@ -17,8 +17,6 @@ namespace UnityEngine
 
     public partial class AudioListener : Behaviour
     {
-        public static float volume = 1f;
-
         /// <summary>Silence: all zeros.</summary>
         public static float[] GetSpectrumData(int numSamples, int channel, FFTWindow window)
         {
@@ -34,29 +32,23 @@ namespace UnityEngine
     /// <summary>A blank clip (Resources.Load gives one per missing sound).</summary>
     public partial class AudioClip : Object
     {
-        public float length = 1f;
     }
 
-    /// <summary>Play/PlayOneShot add the clip's name to the static list Played. isPlaying holds from Play
-    /// until Stop (there is no clock of sound).</summary>
+    /// <summary>Play/PlayOneShot add the clip's name to the static list Played.</summary>
     public partial class AudioSource : Behaviour
     {
         public static readonly List<string> Played = new List<string>();
 
         public AudioClip clip;
         public bool loop;
-        public float pitch = 1f;
         float vol = 1f;
-        bool playing;
 
         public float volume { get { return vol; } set { vol = Mathf.Clamp01(value); } }
-        public bool isPlaying { get { return playing; } }
 
         public void Play()
         {
             if (clip == null)
                 return;
-            playing = true;
             Played.Add(clip.name);
         }
 
@@ -68,12 +60,6 @@ namespace UnityEngine
 
         public void Stop()
         {
-            playing = false;
-        }
-
-        public void Pause()
-        {
-            playing = false;
         }
     }
 }

@@ -9,17 +9,10 @@ namespace UnityEngine
 {
     public partial class Object
     {
-        public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Clone(original, parent, false, null, null);
+        public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null, false);
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            Cloner.Clone(original, parent, worldPositionStays, null, null);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Cloner.Clone(original, null, true, position, rotation);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            Cloner.Clone(original, parent, true, position, rotation);
+            Cloner.Clone(original, parent, worldPositionStays);
     }
 
     internal static class Cloner
@@ -29,7 +22,7 @@ namespace UnityEngine
         static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
         static readonly Assembly engine = typeof(Object).Assembly;
 
-        public static T Clone<T>(T original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot) where T : Object
+        public static T Clone<T>(T original, Transform parent, bool worldStays) where T : Object
         {
             if (original == null)
                 throw new ArgumentException("The Object you want to instantiate is null.");
@@ -53,9 +46,7 @@ namespace UnityEngine
                 t.parentT = parent;
                 parent.children.Add(t);
             }
-            if (pos != null)
-                t.SetPositionAndRotation(pos.Value, rot.Value);
-            else if (worldStays || parent == null)
+            if (worldStays || parent == null)
                 t.SetPositionAndRotation(src.transform.position, src.transform.rotation);
             root.Refresh();
             return (T)map[original];

@@ -22,28 +22,20 @@ namespace UnityEngine
     public static partial class Input
     {
         static readonly Dictionary<KeyCode, bool> keys = new Dictionary<KeyCode, bool>();
-        static readonly Dictionary<KeyCode, int> changed = new Dictionary<KeyCode, int>();
 
         public static Vector3 mousePosition { get; set; }
         public static int touchCount { get; set; }
 
         public static void SetKey(KeyCode key, bool down)
         {
-            if (GetKey(key) == down)
-                return;
             keys[key] = down;
-            changed[key] = Time.frameCount + 1;
         }
 
         public static bool GetKey(KeyCode key) => keys.TryGetValue(key, out bool d) && d;
-        public static bool GetKeyDown(KeyCode key) => GetKey(key) && Changed(key);
-        public static bool GetKeyUp(KeyCode key) => !GetKey(key) && Changed(key);
-        static bool Changed(KeyCode key) => changed.TryGetValue(key, out int f) && f == Time.frameCount;
 
         internal static void Reset()
         {
             keys.Clear();
-            changed.Clear();
             mousePosition = Vector3.zero;
             touchCount = 0;
         }
@@ -151,8 +143,6 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-        public static Object Load(string path) => Load(path, typeof(Object));
-
         public static Object Load(string path, Type type)
         {
             if (type == typeof(TextAsset) || type == typeof(Object))
@@ -195,7 +185,5 @@ namespace UnityEngine.SceneManagement
 {
     public static partial class SceneManager
     {
-        public static void LoadScene(int index) => Application.LoadLevel(index);
-        public static void LoadScene(string name) => Application.LoadLevel(0);
     }
 }

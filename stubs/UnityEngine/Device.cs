@@ -5,9 +5,9 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     /// <summary>Java objects of a phone that has a vibrator. Every method call is recorded in Calls as
-    /// "name(arg, ...)", e.g. "performHapticFeedback(1)" or "vibrate(50)". Answers: static int fields of
-    /// HapticFeedbackConstants by their Android values; object fields and getSystemService give objects
-    /// (currentActivity, mUnityPlayer, vibrator); bool calls (performHapticFeedback, hasVibrator) true.</summary>
+    /// "name(arg, ...)", e.g. "performHapticFeedback(1)". Answers: static int fields of
+    /// HapticFeedbackConstants by their Android values; object fields give objects (currentActivity,
+    /// mUnityPlayer); bool calls (performHapticFeedback) true.</summary>
     public partial class AndroidJavaObject
     {
         public static readonly List<string> Calls = new List<string>();
@@ -17,42 +17,30 @@ namespace UnityEngine
             { "LONG_PRESS", 0 }, { "VIRTUAL_KEY", 1 }, { "KEYBOARD_TAP", 3 }, { "CLOCK_TICK", 4 }, { "CONTEXT_CLICK", 6 }
         };
 
-        static readonly Dictionary<string, string> classes = new Dictionary<string, string>
-        {
-            { "currentActivity", "com.unity3d.player.UnityPlayerActivity" },
-            { "mUnityPlayer", "com.unity3d.player.UnityPlayer" },
-            { "vibrator", "android.os.Vibrator" }
-        };
-
-        public readonly string className;
-
         public AndroidJavaObject() : this("java.lang.Object")
         {
         }
 
         public AndroidJavaObject(string className, params object[] args)
         {
-            this.className = className;
         }
 
         public T Get<T>(string fieldName) { return Answer<T>(fieldName); }
         public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName); }
-        public void Call(string methodName, params object[] args) { Record(methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return Answer<T>(Record(methodName, args)); }
 
         static string Record(string methodName, object[] args)
         {
             Calls.Add(methodName + "(" + string.Join(", ", args ?? new object[0]) + ")");
-            return methodName == "getSystemService" && args != null && args.Length > 0 ? args[0] + "" : methodName;
+            return methodName;
         }
 
         static T Answer<T>(string name)
         {
             object v = default(T);
             int c;
-            string cls;
             if (typeof(T) == typeof(AndroidJavaObject))
-                v = new AndroidJavaObject(classes.TryGetValue(name, out cls) ? cls : "java.lang.Object");
+                v = new AndroidJavaObject();
             else if (typeof(T) == typeof(int) && constants.TryGetValue(name, out c))
                 v = c;
             else if (typeof(T) == typeof(bool))

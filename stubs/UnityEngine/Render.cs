@@ -163,8 +163,8 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>As in Unity, material/materials give this renderer its own copies ("name (Instance)") of
-    /// shared materials; sharedMaterial/sharedMaterials give the assets themselves.</summary>
+    /// <summary>As in Unity, material gives this renderer its own copy ("name (Instance)") of the shared
+    /// material; sharedMaterial gives the asset itself.</summary>
     public partial class Renderer : Component
     {
         public bool enabled = true;
@@ -174,12 +174,6 @@ namespace UnityEngine
         {
             get { return mats.Length > 0 ? mats[0] : null; }
             set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])mats.Clone(); }
-            set { mats = (Material[])value.Clone(); }
         }
 
         public Material material
@@ -195,23 +189,6 @@ namespace UnityEngine
                 sharedMaterial = value;
                 if (value != null)
                     value.owner = this;
-            }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                for (int i = 0; i < mats.Length; i++)
-                    Own(i);
-                return (Material[])mats.Clone();
-            }
-            set
-            {
-                sharedMaterials = value;
-                foreach (Material m in mats)
-                    if (m != null)
-                        m.owner = this;
             }
         }
 
@@ -239,25 +216,6 @@ namespace UnityEngine
     public partial class Camera : Behaviour
     {
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-
-        /// <summary>The first enabled camera tagged "MainCamera", else the first enabled camera.</summary>
-        public static Camera main
-        {
-            get
-            {
-                Camera first = null;
-                foreach (Camera c in FindObjectsOfType<Camera>())
-                {
-                    if (!c.enabled)
-                        continue;
-                    if (c.gameObject.tag == "MainCamera")
-                        return c;
-                    if (first == null)
-                        first = c;
-                }
-                return first;
-            }
-        }
     }
 
     /// <summary>A blank picture: rect 100x100 unless set.</summary>
@@ -281,42 +239,11 @@ namespace UnityEngine
         public float alpha { get { return a; } set { a = Mathf.Clamp01(value); } }
     }
 
-    /// <summary>No particles: records whether it plays. Play/Stop reach the systems below it too, as in Unity.</summary>
+    /// <summary>No particles: Play does nothing.</summary>
     public partial class ParticleSystem : Component
     {
-        bool playing;
-        bool paused;
-
-        public bool isPlaying { get { return playing && !paused; } }
-
         public void Play(bool withChildren = true)
         {
-            foreach (ParticleSystem p in Systems(withChildren))
-            {
-                p.playing = true;
-                p.paused = false;
-            }
-        }
-
-        public void Stop(bool withChildren = true)
-        {
-            foreach (ParticleSystem p in Systems(withChildren))
-                p.playing = p.paused = false;
-        }
-
-        public void Pause(bool withChildren = true)
-        {
-            foreach (ParticleSystem p in Systems(withChildren))
-                p.paused = p.playing;
-        }
-
-        public void Clear(bool withChildren = true)
-        {
-        }
-
-        ParticleSystem[] Systems(bool withChildren)
-        {
-            return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new ParticleSystem[] { this };
         }
     }
 }

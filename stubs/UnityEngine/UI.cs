@@ -132,58 +132,24 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>value is kept in minValue..maxValue (default 0..1); a change invokes onValueChanged.</summary>
+    /// <summary>value is kept in 0..1.</summary>
     public partial class Slider : Selectable
     {
-        public partial class SliderEvent : UnityEvent<float>
-        {
-        }
-
-        public float minValue = 0f;
-        public float maxValue = 1f;
-        public SliderEvent onValueChanged = new SliderEvent();
         float v;
 
-        public float value
-        {
-            get { return v; }
-            set
-            {
-                float n = Mathf.Clamp(value, minValue, maxValue);
-                if (n == v)
-                    return;
-                v = n;
-                onValueChanged.Invoke(v);
-            }
-        }
+        public float value { get { return v; } set { v = Mathf.Clamp01(value); } }
     }
 
-    /// <summary>Setting text invokes onValueChanged; the host ends an edit with onEndEdit.Invoke(text).</summary>
+    /// <summary>The host ends an edit with onEndEdit.Invoke(text).</summary>
     public partial class InputField : Selectable
     {
         public partial class SubmitEvent : UnityEvent<string>
         {
         }
 
-        public partial class OnChangeEvent : UnityEvent<string>
-        {
-        }
-
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
         string t = "";
 
-        public string text
-        {
-            get { return t; }
-            set
-            {
-                string n = value ?? "";
-                if (n == t)
-                    return;
-                t = n;
-                onValueChanged.Invoke(t);
-            }
-        }
+        public string text { get { return t; } set { t = value ?? ""; } }
     }
 }

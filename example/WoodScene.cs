@@ -39,6 +39,7 @@ public static class WoodScene
         course.preGameLevelTitleTextPath[0].localPosition = new Vector3(-800, 300, 0);
         course.preGameLevelTitleTextPath[1].localPosition = new Vector3(0, 300, 0);
         course.preGameGoText = Add<Text>("Go", pre);
+        course.preGameGoText.text = "Go";
         course.tutText = Go("Tut", pre);
         course.tutText.SetActive(false);
         ProgressBar bar = Go("LevelProgress", pre, typeof(Slider)).AddComponent<ProgressBar>();
@@ -51,7 +52,7 @@ public static class WoodScene
 
         course.victoryPage = Add<Page>("VictoryPage", game);
         Transform victory = course.victoryPage.transform;
-        course.winText = Add<Text>("WinText", victory);
+        course.winText = Add<Text>("WinText", game);
         course.finishNumberText = Add<Text>("FinishNumber", victory);
         course.victoryText = Add<SnazText>("VictoryText", victory);
         EndProgressBar end = course.endProgressBar = Add<EndProgressBar>("EndProgress", victory);

@@ -142,7 +142,8 @@ public class CompletePanel : BasePanel
         SkipBtn.SetActive(award == 0);
         BackBtn.SetActive(award == 0);
 
-        CarGameController.Instance.AdObjActive(awardADBtn);
+        if (award != 0)
+            CarGameController.Instance.AdObjActive(awardADBtn);
 
         int level = Saver.GetInt("current_level", 1);
         int sublevel = Saver.GetInt("current_sublevel", 1);

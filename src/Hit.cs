@@ -41,7 +41,8 @@ public class Hit : MonoBehaviour
         // The same random seam offsets in [-0.2, 0.2) are used for all four pieces, so their inner
         // faces meet.
         float roundValX = Random.Range(-0.2f, 0.2f), roundValY = Random.Range(-0.2f, 0.2f);
-        // Each entry is the outer xy corner that its piece keeps, in the same order as cans.
+        // Each entry is the outer xy corner that its piece moves to the hit point (it keeps the
+        // opposite quarter), in the same order as cans.
         Vector3[] axes = new Vector3[] { new Vector3(0.5f, 0.5f,0), new Vector3(-0.5f, 0.5f,0) ,
             new Vector3(0.5f,-0.5f,0),new Vector3(-0.5f,-0.5f,0) };
         int n = 0;
@@ -95,7 +96,7 @@ public class Hit : MonoBehaviour
         // forces[n] goes to meshes[n]; each push has +50 on z plus a ±10 sideways push.
         Vector3[] forces = new Vector3[]
         {
-            new Vector3((-10-0),(-10-0),50), new Vector3((10-0),(10-0), 50), new Vector3((10 - 0), (10 - 0), 50), new Vector3((-10 - 0), (10 - 0), 50)
+            new Vector3((-10-0),(-10-0),50), new Vector3((10-0),(-10-0), 50), new Vector3((-10 - 0), (10 - 0), 50), new Vector3((10 - 0), (10 - 0), 50)
         };
         int n = 0;
         foreach(Mesh m in meshes)

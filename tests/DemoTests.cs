@@ -18,6 +18,9 @@ public class DemoTests
         Rigidbody[] pieces = UnityEngine.Object.FindObjectsOfType<Rigidbody>();
         Assert.Equal(4, pieces.Length);
         Assert.All(pieces, p => Assert.True(p.velocity.z > 0 && p.velocity.x != 0));
+        // Apart from their common drift, each piece flies toward its own quarter.
+        Vector3 drift = pieces.Aggregate(Vector3.zero, (s, p) => s + p.velocity) / 4;
+        Assert.All(pieces, p => Assert.True(Vector3.Scale(p.velocity - drift, p.GetComponent<MeshFilter>().sharedMesh.bounds.center) is { x: > 0, y: > 0 }));
         Host.Hold(KeyCode.R, 0.02f);
         Assert.True(cube.activeSelf);
         cube.GetComponent<MeshBreaker>().Break(new Vector3(0.1f, 0.2f, 0));

@@ -51,6 +51,7 @@ public class WoodTests
         Assert.False(course.titleSceneObject.activeSelf);
         Assert.True(course.gameSceneObject.activeSelf);
         Assert.Equal("关卡 1", course.preGameLevelTitleText.text);
+        Assert.Equal("Go", course.preGameGoText.text);
         Assert.Equal(0f, SceneKit.Find("Canvas/MainPanel").GetComponent<CanvasGroup>().alpha);
         Assert.True(RunUntil(() => course.raceActive, 2f));
         Assert.Equal(course.preGameLevelTitleTextPath[1].position, course.preGameLevelTitleText.transform.position);
@@ -78,12 +79,8 @@ public class WoodTests
         Input.touchCount = 0;
         Assert.Contains("performHapticFeedback(1)", AndroidJavaObject.Calls);
         Assert.True(course.players[1].transform.position.z > ai);
-        EngineHost.Run(0.5f);
-        foreach (Player p in course.players)
-        {
-            Assert.NotEqual(PlayerState.Going, p.state);
-        }
-        EngineHost.Run(0.6f);
+        // Nobody runs while the guard looks, a runner sent back early (P3) included.
+        Assert.False(RunUntil(() => Array.Exists(course.players, p => p.state == PlayerState.Going), 1.5f));
         Assert.Equal(start, human.transform.position.z, 2);
         // Stopping the cycle while the guard looks ends its look.
         Assert.True(course.wall.visionOn);
@@ -103,7 +100,7 @@ public class WoodTests
         EngineHost.Frame();
         Assert.Same(course.players[0], course.finishOrder[0]);
         Assert.True(course.players[0].crown.activeSelf);
-        Assert.True(course.winText.gameObject.activeSelf);
+        Assert.True(course.winText.gameObject.activeInHierarchy);
         CompletePanel panel = SceneKit.Find("Canvas/CompletePanel").GetComponent<CompletePanel>();
         Assert.True(panel.gameObject.activeSelf);
         Assert.True(panel.ranks[0].GetChild(6).gameObject.activeSelf);
@@ -124,8 +121,14 @@ public class WoodTests
         Assert.Equal(1f, SceneKit.Find("Canvas/MainPanel").GetComponent<CanvasGroup>().alpha);
         StartRace(false);
         Assert.Equal("关卡 2", course.preGameLevelTitleText.text);
+        Assert.Equal(1f / 3f, course.endProgressBar.source.slider.value, 3);
         Assert.False(course.victoryPage.gameObject.activeSelf);
         Assert.Equal(12f, course.players[0].forwardForce.z);
+        // 4th place pays nothing: only Skip and Back.
+        CompletePanel.names.AddRange(new[] { "甲", "乙", "丙", "" });
+        panel.OnEnter();
+        Assert.False(panel.awardADBtn.activeSelf);
+        Assert.True(panel.SkipBtn.activeSelf && panel.BackBtn.activeSelf);
     }
 
     [Fact]

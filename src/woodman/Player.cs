@@ -77,6 +77,7 @@ namespace woodman
                 course.Haptic();
             }
             state = PlayerState.GoingBack;
+            reaction = 0f;
             gettingRagged = ragged;
             StartCoroutine(Back(transform.position));
 

@@ -32,7 +32,7 @@ namespace woodman
 
             Set();
 		}
-        void Start()
+        void OnEnable()
         {
             slider = GetComponent<Slider>();
             // The inspector values are the defaults when nothing is saved yet.

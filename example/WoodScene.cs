@@ -68,7 +68,7 @@ public static class WoodScene
             end.triangles[i] = Add<Image>("Triangle" + (i + 1), end.transform);
         }
         end.nextButton = Go("NextButton", end.transform, typeof(Button), typeof(Image)).GetComponent<Button>();
-        end.nextButton.gameObject.AddComponent<ButtonEmit>().buttonKey = "next";
+        end.nextButton.gameObject.AddComponent<ButtonEmit>().buttonKey = "finish_next";
         course.victoryPage.gameObject.SetActive(false);
         course.gameSceneObject.SetActive(false);
 

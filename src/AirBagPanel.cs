@@ -65,8 +65,10 @@ public class AirBagPanel : BasePanel
         panelRoot.localScale = Vector3.zero;
 
         CG = gameObject.GetOrAddComponent<CanvasGroup>();
-        // Kills a fade left over from an unfinished close, so it cannot fight the new fade-in.
+        // Kills the fade and scale left over from an unfinished close, so they cannot fight the new
+        // open or hide the panel when they end.
         CG.DOKill();
+        panelRoot.DOKill();
         CG.alpha = 0;
 
         // SetUpdate(true) runs the tweens on unscaled time, so they play even while Time.timeScale

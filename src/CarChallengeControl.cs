@@ -102,6 +102,7 @@ public class CarChallengeControl : MonoBehaviour
         // Only the switch to day is handled; passing true does nothing.
         if (!lightstate)
         {
+            cam.DOColor(camColor, 1);
             dirLight.DOColor(Color.white, 1).OnComplete(() =>
             {
                 light1.gameObject.SetActive(lightstate);

@@ -60,8 +60,8 @@ public class CurrencyEffect : MonoBehaviour
         int count = 0;
         if (_currencyType == CurrencyType.coin)
         {
-            // Coins spawn one icon per three earned, rounded down, so 2 coins spawn none and the
-            // label never refreshes; 30 coins spawn 10.
+            // Coins spawn one icon per three earned, rounded down, so 2 coins spawn none; 30 coins
+            // spawn 10.
             count = (int)(_coinCount / 3f);
         }
         else
@@ -70,6 +70,11 @@ public class CurrencyEffect : MonoBehaviour
         if (count > 10)
         {
             count = 10;
+        }
+        // With no icon to land, the label is refreshed at once.
+        if (count == 0)
+        {
+            SyncCoin();
         }
         int tempCount = 0;
         for (int i = 0; i < count; i++)

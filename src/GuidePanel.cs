@@ -25,6 +25,7 @@ public class GuidePanel : MonoBehaviour
     public Text gameTipTxt;
     private bool isGameStart;
     private bool isMouseDown;
+    private Coroutine tipText;
 
     private void Start()
     {
@@ -109,7 +110,7 @@ public class GuidePanel : MonoBehaviour
         }
         // The start button appears 1.5 seconds after the swipe hint starts.
         StartCoroutine(ActiveStartBtn());
-        StartCoroutine(TipText());
+        tipText = StartCoroutine(TipText());
     }
     IEnumerator ActiveStartBtn()
     {
@@ -172,7 +173,7 @@ public class GuidePanel : MonoBehaviour
         this.img.enabled = true;
 
         anim.Play("GuideAnim2");
-        StopCoroutine(TipText());
+        StopCoroutine(tipText);
         StartCoroutine(ActiveStartBtn());
     }
     public void GameSuccess()

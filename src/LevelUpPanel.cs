@@ -74,6 +74,7 @@ public class LevelUpPanel : BasePanel
         // SetUpdate(true) on these tweens lets them run even when Time.timeScale is 0.
         CG = gameObject.GetOrAddComponent<CanvasGroup>(); //引擎panel未添加canvasgroup组件
         CG.DOKill();   //构造动画 将 CanvasGroup 的Alpha值从 0 变成 1（构造时机：界面未显示之前）
+        panelRoot.DOKill();
         CG.alpha = 0;
         CG.DOFade(1, 0.2f).SetUpdate(true).SetEase(Ease.Linear);
         //1.将一个对象在一定时间内，设置在一个目标尺寸内

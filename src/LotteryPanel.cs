@@ -81,9 +81,10 @@ public class LotteryPanel : BasePanel
         gameObject.SetActive(true);
         panelRoot.localScale = Vector3.zero;
         CG = gameObject.GetOrAddComponent<CanvasGroup>();
-        // Kills any running close fade first, so a reopen during the close animation isn't
-        // overridden by that tween.
+        // Kills any running close fade and scale first, so a reopen during the close animation isn't
+        // overridden or hidden by those tweens.
         CG.DOKill();
+        panelRoot.DOKill();
         CG.alpha = 0;
         // SetUpdate(true) runs the tween on unscaled time, so it still plays if the game's time
         // scale is paused.

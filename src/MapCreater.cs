@@ -541,6 +541,8 @@ public class MapCreater : MonoBehaviour
                             // type 0, otherwise type 1.
                             int tempDir = endObj2.transform.position.z >= endObj1.transform.position.z ? 0 : 1;    // 0为直角弯左转弯，1为直角弯右转弯 ，坐标系所定义左右              
                             roadCornerList.Add(new RoadCorner { insidePoint = endObj1.transform.position, outsidePoint = endObj2.transform.position, roadWidth = grid.width, turnCornerType = tempDir });
+                            Destroy(endObj1);
+                            Destroy(endObj2);
                             // These are cleared so the turn check after the main piece can record
                             // a second corner.
                             endObj1 = null;
@@ -615,6 +617,8 @@ public class MapCreater : MonoBehaviour
                     Debug.Log(endObj1.name + endObj2.name);
                     int tempDir = endObj2.transform.position.z >= endObj1.transform.position.z ? 0 : 1;   // 0为直角弯左转弯，1为直角弯右转弯 ，坐标系所定义左右              
                     roadCornerList.Add(new RoadCorner { insidePoint = endObj1.transform.position, outsidePoint = endObj2.transform.position, roadWidth = grid.width, turnCornerType = tempDir });
+                    Destroy(endObj1);
+                    Destroy(endObj2);
                 }
 
                 // Width and direction are updated only after the corner checks, because those
@@ -679,9 +683,8 @@ public class MapCreater : MonoBehaviour
     private GameObject _gridGroupObj;
     private void CreateMusicObj()
     {
-        // Past this guard, corners 0 and 1 are both read, so the track is expected to have at
-        // least two turns.
-        if (roadCornerList == null || roadCornerList.Count == 0)
+        // Corners 0 and 1 are both read below, so a track with fewer than two turns gets no bars.
+        if (roadCornerList == null || roadCornerList.Count < 2)
         {
             return;
         }
@@ -739,7 +742,7 @@ public class MapCreater : MonoBehaviour
         {
             // The finish piece and any mesh already named "Combined" are left out. Their entries
             // in the array stay at their default values.
-            if (meshFilters[i].GetComponent<EndPoint>() || meshFilters[i].mesh.name.Contains("Combined"))
+            if (meshFilters[i].GetComponent<EndPoint>() || (meshFilters[i].sharedMesh && meshFilters[i].sharedMesh.name.Contains("Combined")))
                 continue;
             MeshFilter filter = meshFilters[i];
             MeshRenderer render = meshFilters[i].GetComponent<MeshRenderer>();

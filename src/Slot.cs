@@ -171,7 +171,8 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
     public void OnDrag(PointerEventData eventData)
     {
 
-        if (carItemUI != null)
+        // A car still merging stays in its slot until the delayed upgrade has landed on it.
+        if (carItemUI != null && isCombining == false)
         {
             // OnDrag fires repeatedly; isDrag makes the pick-up happen once per drag.
             if (isDrag == false)

@@ -95,9 +95,13 @@ public class MainCoreTests
         Load();
         Host.Click("Canvas/MainPanel/buyCatrItem");
         Host.Drag(Board + "Slot2", Board + "Slot1");
+        // The merging car can't be dragged away before its upgrade lands.
+        Host.Drag(Board + "Slot1", Board + "Slot5");
         EngineHost.Run(0.5f);
         Assert.Equal(2, Car(1));
         Assert.Equal(-1, Car(2));
+        Assert.Equal(-1, Car(5));
+        Assert.True(Main.startBtn.interactable);
         Assert.Equal(2, GameData.Instance.currentUserHadExp);
         Assert.Equal(2, GameData.Instance.maxCarLevel);
         Assert.True(SceneKit.Find("Canvas/NewCarPanel").activeSelf);

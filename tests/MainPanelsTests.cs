@@ -47,6 +47,14 @@ public class MainPanelsTests
         Assert.Equal(7, GameData.Instance.diamondsNum);
         Assert.True(bag.lotteryGift == LotteryPanel.LotteryGift.CarX4 ? Boxes() == 4 : CarGameController.Instance.up5RateSpeed);
         Assert.True(Main.rewardGos[(int)bag.lotteryGift].activeInHierarchy);
+
+        // Opened again while it closes, the panel stays open.
+        bag.OnEnter();
+        EngineHost.Run(0.5f);
+        Host.Click("Canvas/AirBagPanel/closeBtn");
+        bag.OnEnter();
+        EngineHost.Run(0.5f);
+        Assert.True(bag.gameObject.activeSelf);
     }
 
     [Fact]

@@ -125,6 +125,8 @@ public class RaceTests
         Host.Click("Canvas/MainPanel/challengBtn");
         Assert.Equal(2, GameData.Instance.challengTimes);
         EndLessMapCreater endless = EndLessMapCreater.Instance;
+        Camera sky = endless.carChallenge.cam;
+        Color day = sky.backgroundColor;
         GameObject first = endless.mapRoot[0];
         EngineHost.Run(5.5f);
         Assert.True(first == null);
@@ -139,6 +141,12 @@ public class RaceTests
         Host.Click("Canvas/ClgResultPanel/doubleBtn");
         Assert.Equal(coins + 2 * (double)endless.getCoin, GameData.Instance.coinNum);
         Assert.Equal(14, GameData.Instance.diamondsNum);
+
+        // The first segment passed brought night; the next weather brings the day sky back.
+        Assert.Equal(Color.black, sky.backgroundColor);
+        endless.UpdateWeather();
+        EngineHost.Run(1.1f);
+        Assert.Equal(day, sky.backgroundColor);
 
         // A one-car win after the run pays the level's diamonds and no coins of the run.
         coins = GameData.Instance.coinNum;

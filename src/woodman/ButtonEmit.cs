@@ -12,7 +12,7 @@ namespace woodman
 		{
             Debug.Log("tap...");
             SoundControl.Instance.PlaySound("UI按钮1");
-            Broker.Emit("finish_next_button_tapped");
+            Broker.Emit(buttonKey + "_button_tapped");
 		}
         void Awake()
         {

@@ -42,7 +42,7 @@ public class BuyCarManager : MonoBehaviour
             speed = 5;
         }
         coinSpeed = speed;
-        CarGameController.EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutccputSpeed());
+        CarGameController.EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutputSpeed());
     }
 
     /// <summary>

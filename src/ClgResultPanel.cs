@@ -141,7 +141,7 @@ public class ClgResultPanel : BasePanel
         roadData config = Table<roadData>.Find(GameData.Instance.currentLevelID);
 
         if (config != null)
-            rewardDiamondNum = (decimal)config.diamonds;
+            rewardDiamondNum = config.diamonds;
 
         rewardBtn.gameObject.SetActive(true);
 

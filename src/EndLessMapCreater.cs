@@ -71,7 +71,7 @@ public class EndLessMapCreater : MonoBehaviour
         car.continueTimes = 0;
         CarGameController.Instance.colorHelper.LoadEnvironment(Random.Range(0, 4));
         carChallenge.ChangeWeather(WeatherType.normal);
-        ((GamePanel)UIManager.Instance.GetPanel(PanelType.GamePanel)).InitGrogress(startPos, startPos, map.carRoot.transform, GameModel.EndLess);
+        ((GamePanel)UIManager.Instance.GetPanel(PanelType.GamePanel)).InitProgress(startPos, startPos, map.carRoot.transform, GameModel.EndLess);
     }
 
     public void SureCarStart()

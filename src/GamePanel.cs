@@ -54,7 +54,7 @@ public class GamePanel : BasePanel
     public Vector3 finishPos;
     public Transform carTrans;
     private Vector3 carDeltaPos;
-    float totalGrogress;
+    float totalProgress;
 
     bool isGameStart = false;
 
@@ -118,7 +118,7 @@ public class GamePanel : BasePanel
         {
             // Progress uses |dx| + |dz| over the same measure of finish minus start, clamped to
             // 0..1. For example, 30 over 120 shows "25%".
-            grogressTxt.text = ((Mathf.Clamp((Mathf.Abs(carDeltaPos.x) + Mathf.Abs(carDeltaPos.z)) / totalGrogress, 0, 1)) * 100).ToString("f0") + "%"; ;
+            grogressTxt.text = ((Mathf.Clamp((Mathf.Abs(carDeltaPos.x) + Mathf.Abs(carDeltaPos.z)) / totalProgress, 0, 1)) * 100).ToString("f0") + "%";
         }
         else
         {
@@ -143,7 +143,7 @@ public class GamePanel : BasePanel
     /// <summary>
     /// 初始化进度信息
     /// </summary>
-    public void InitGrogress(Vector3 startpos, Vector3 finishpos, Transform car, GameModel gamemodel)
+    public void InitProgress(Vector3 startpos, Vector3 finishpos, Transform car, GameModel gamemodel)
     {
         grogressTxt.text = "";
         startPos = startpos;
@@ -179,9 +179,9 @@ public class GamePanel : BasePanel
 
             isGameStart = true;
             Vector3 totalDelta = finishPos - startPos;
-            // totalGrogress is only set in the two finite modes; GameProgress divides by it only
+            // totalProgress is only set in the two finite modes; GameProgress divides by it only
             // in those same modes.
-            totalGrogress = Mathf.Abs(totalDelta.x) + Mathf.Abs(totalDelta.z);
+            totalProgress = Mathf.Abs(totalDelta.x) + Mathf.Abs(totalDelta.z);
         }
 
         //多人游戏
@@ -196,7 +196,7 @@ public class GamePanel : BasePanel
 
             isGameStart = true;
             Vector3 totalDelta = finishPos - startPos;
-            totalGrogress = Mathf.Abs(totalDelta.x) + Mathf.Abs(totalDelta.z);
+            totalProgress = Mathf.Abs(totalDelta.x) + Mathf.Abs(totalDelta.z);
         }
 
         //无尽跑道

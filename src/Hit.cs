@@ -96,29 +96,28 @@ public class Hit : MonoBehaviour
         // forces[n] goes to meshes[n]; each push has +50 on z plus a ±10 sideways push.
         Vector3[] forces = new Vector3[]
         {
-            new Vector3((-10-0),(-10-0),50), new Vector3((10-0),(-10-0), 50), new Vector3((-10 - 0), (10 - 0), 50), new Vector3((10 - 0), (10 - 0), 50)
+            new Vector3(-10, -10, 50), new Vector3(10, -10, 50), new Vector3(-10, 10, 50), new Vector3(10, 10, 50)
         };
         int n = 0;
         foreach(Mesh m in meshes)
         {
             // 生成gameObject  并设置position和scale 并设置材质 并添加mesh组件 并添加rigidbody组件 并添加碰撞体
-            GameObject gameObject = new GameObject("piece");
-            gameObject.transform.position = transform.position;
-            gameObject.transform.localScale = transform.localScale;
-            gameObject.AddComponent<MeshRenderer>().material = meshRenderer.material;
-            gameObject.AddComponent<MeshFilter>().mesh = m;
+            GameObject piece = new GameObject("piece");
+            piece.transform.position = transform.position;
+            piece.transform.localScale = transform.localScale;
+            piece.AddComponent<MeshRenderer>().material = meshRenderer.material;
+            piece.AddComponent<MeshFilter>().mesh = m;
 
-            gameObjects.Add(gameObject);
+            gameObjects.Add(piece);
 
-            Rigidbody rigidbody = gameObject.AddComponent<Rigidbody>();
-            gameObject.AddComponent<MeshCollider>().convex = true;
+            Rigidbody rigidbody = piece.AddComponent<Rigidbody>();
+            piece.AddComponent<MeshCollider>().convex = true;
             // Applied at the world hit point in the default Force mode, so the off-center push
             // also spins the piece.
             rigidbody.AddForceAtPosition(forces[n], hitPosition);
             n++;
         }
-        // Outside the loop, gameObject means this cube, not the last piece, so the original is
-        // hidden. Attack reactivates it with R.
+        // The original cube is hidden. Attack reactivates it with R.
         gameObject.SetActive(false);
         return gameObjects;
     }

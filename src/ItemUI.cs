@@ -36,7 +36,7 @@ public class ItemUI : MonoBehaviour
         {
             item = SlotManager.Instance.GetCarItemById(1);
             SetItem(item);
-            EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutccputSpeed());
+            EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutputSpeed());
         }
     }
     private void Update()
@@ -77,7 +77,7 @@ public class ItemUI : MonoBehaviour
         Img.sprite = itemUI.ItemSprite;
         ItemSprite = itemUI.ItemSprite;
         item =itemUI.item;
-        float heightWidthSacle = itemUI.ItemSprite.rect.height / itemUI.ItemSprite.rect.width;
+        float heightWidthScale = itemUI.ItemSprite.rect.height / itemUI.ItemSprite.rect.width;
         // Resizes the image to the new sprite's pixel size.
         Img.SetNativeSize();
         if (levelTxt != null)
@@ -94,7 +94,7 @@ public class ItemUI : MonoBehaviour
         ItemSprite = Resources.Load<Sprite>(carItem.SpritePath);
         item=carItem;
         Img.sprite = ItemSprite;
-        float heightWidthSacle = ItemSprite.rect.height / ItemSprite.rect.width;
+        float heightWidthScale = ItemSprite.rect.height / ItemSprite.rect.width;
 
         Img.SetNativeSize();
         if (levelTxt != null)

@@ -21,10 +21,10 @@ public class Lightning : MonoBehaviour
 	void OnEnable ()
 	{
 		// Integer Random.Range excludes 6, so the first strike waits 2 to 5 timer units.
-		TimerManager.AddDelayTimer (timerName, Random.Range (2, 6), StartLighning);
+		TimerManager.AddDelayTimer (timerName, Random.Range (2, 6), StartLightning);
 	}
 
-	public void StartLighning (object[] args)
+	public void StartLightning (object[] args)
 	{
 		if (sunLight == null)
 		{
@@ -61,7 +61,7 @@ public class Lightning : MonoBehaviour
 		{
 			sunLight.intensity = startVal;
 		}).SetEase (curve).SetLoops (2).OnComplete (()=>{
-			TimerManager.AddDelayTimer (timerName, Random.Range (2, 6), StartLighning);
+			TimerManager.AddDelayTimer (timerName, Random.Range (2, 6), StartLightning);
 			});
 	}
 

@@ -319,7 +319,7 @@ public class LotteryPanel : BasePanel
         switch (lotteryGift)
         {
             case LotteryGift.oneDayCoin:
-                double coinSpeed = (double)SlotPanel.Instance.UpdateOutccputSpeed();
+                double coinSpeed = (double)SlotPanel.Instance.UpdateOutputSpeed();
                 CurrencyEffect.PlayEffect(CurrencyEffect.CurrencyType.coin, 100, Vector3.zero);
                 // 24 × 60 × 60 = 86400 seconds of current coin output.
                 GameData.Instance.coinNum += coinSpeed * 24 * 60 * 60;
@@ -331,7 +331,7 @@ public class LotteryPanel : BasePanel
                 CarGameController.Instance.Addup5SpeedTime();
                 break;
             case LotteryGift.forHoursCoin:
-                double coinSpeed1 = (double)SlotPanel.Instance.UpdateOutccputSpeed();
+                double coinSpeed1 = (double)SlotPanel.Instance.UpdateOutputSpeed();
                 CurrencyEffect.PlayEffect(CurrencyEffect.CurrencyType.coin, 100, Vector3.zero);
                 // Four hours of output: 4 × 3600 = 14400 seconds.
                 GameData.Instance.coinNum += coinSpeed1 * 1 * 4 * 60 * 60;

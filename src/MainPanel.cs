@@ -216,7 +216,7 @@ public class MainPanel : BasePanel
                 BuyCarManager.Instance.SyncSpeed();
             }            
             speedTime.text = "x2";
-            CarGameController.EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutccputSpeed());
+            CarGameController.EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutputSpeed());
             return;
         }
         else
@@ -396,10 +396,9 @@ public class MainPanel : BasePanel
     //显示顶部的煤币
     public override void UpdateCoin(double coinnum)
     {
-        string parent = "";
-        parent = ((decimal)coinnum).FormatNum();
-        coinBgTxt.text = parent;
-        coinTxt.text = parent;
+        string coinText = ((decimal)coinnum).FormatNum();
+        coinBgTxt.text = coinText;
+        coinTxt.text = coinText;
 
         userDiamondTxt.text = GameData.Instance.diamondsNum.FormatNum();
 
@@ -423,21 +422,19 @@ public class MainPanel : BasePanel
     public void UpdateOutputSpeed(decimal outputspeed)
     {
         //金币加成(暴击）
-        outputspeed = (decimal)((double)(double)outputspeed * BuyCarManager.Instance.coinSpeed);
+        outputspeed = (decimal)((double)outputspeed * BuyCarManager.Instance.coinSpeed);
 
         GameData.Instance.coinSpeed = outputspeed;
         UpdateSpeedText();
 
-        string parent = "";
-        parent = outputspeed.FormatNum();
-        coinSpeedTxt.text = parent + "/秒";
+        coinSpeedTxt.text = outputspeed.FormatNum() + "/秒";
     }
 
     //更新王朝等级和晋升条件
     public void UpdateUserInfo(int userLevel, int exp, int maxExp)
     {
         userLevelTxt.text = userLevel.ToString();
-        float exps = (float)exp / (float)maxExp;
+        float exps = (float)exp / maxExp;
         userExpSlider.fillAmount = exps;
 
         userDiamondTxt.text = GameData.Instance.diamondsNum.FormatNum();
@@ -780,7 +777,7 @@ public class MainPanel : BasePanel
             TimerManager.Destroy("DelayShowAwardRoot");
             lotteryGift = LotteryPanel.LotteryGift.none;
             awardPanel.gameObject.SetActive(true);
-            TimerManager.AddDelayTimer("DelayShowAwardRoot", 2, (parent) =>
+            TimerManager.AddDelayTimer("DelayShowAwardRoot", 2, (args) =>
             {
                 awardPanel.gameObject.SetActive(false);
             });

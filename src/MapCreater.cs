@@ -153,7 +153,7 @@ public class MapCreater : MonoBehaviour
 
         // This reads the last two pieces, so roadObjs needs at least two entries. The last one is
         // the EndPoint added by _create.
-        Vector3 finalPos1 = roadObjs[roadObjs.Count - 1].transform.position + new Vector3(0, 0, -roadObjs[roadObjs.Count - 1].transform.localScale.z * 12f * 0.5f); ;
+        Vector3 finalPos1 = roadObjs[roadObjs.Count - 1].transform.position + new Vector3(0, 0, -roadObjs[roadObjs.Count - 1].transform.localScale.z * 12f * 0.5f);
         Vector3 finalPos2 = roadObjs[roadObjs.Count - 2].transform.position + new Vector3(0, 0, -roadObjs[roadObjs.Count - 2].transform.localScale.z * 12f * 0.5f);
         Vector3 dit = finalPos1 - finalPos2;
 
@@ -169,7 +169,7 @@ public class MapCreater : MonoBehaviour
             car.finishAngle = 180f;
         }
         Debug.Log("终点角度：" + car.finishAngle);
-        ((GamePanel)UIManager.Instance.GetPanel(PanelType.GamePanel)).InitGrogress(startPos, finishPos, carRoot.transform, GameModel.OnePerson);
+        ((GamePanel)UIManager.Instance.GetPanel(PanelType.GamePanel)).InitProgress(startPos, finishPos, carRoot.transform, GameModel.OnePerson);
         Debug.Log("多人模式路面宽度：" + roadCornerList[0].roadWidth);
 
         return roadObjs[0].transform.position;
@@ -195,7 +195,7 @@ public class MapCreater : MonoBehaviour
         car.continueTimes = 2;
         UtilTools.SetLayer(car.gameObject, 13);
 
-        Vector3 finalPos1 = roadObjs[roadObjs.Count - 1].transform.position + new Vector3(0, 0, -roadObjs[roadObjs.Count - 1].transform.localScale.z * 12f * 0.5f); ;
+        Vector3 finalPos1 = roadObjs[roadObjs.Count - 1].transform.position + new Vector3(0, 0, -roadObjs[roadObjs.Count - 1].transform.localScale.z * 12f * 0.5f);
         Vector3 finalPos2 = roadObjs[roadObjs.Count - 2].transform.position + new Vector3(0, 0, -roadObjs[roadObjs.Count - 2].transform.localScale.z * 12f * 0.5f);
         Vector3 dit = finalPos1 - finalPos2;     
 
@@ -210,7 +210,7 @@ public class MapCreater : MonoBehaviour
             car.finishAngle = 180f;
         }
         Debug.Log("终点角度：" + car.finishAngle);
-        ((GamePanel)UIManager.Instance.GetPanel(PanelType.GamePanel)).InitGrogress(startPos, finishPos, carRoot.transform, GameModel.Multiplayer);
+        ((GamePanel)UIManager.Instance.GetPanel(PanelType.GamePanel)).InitProgress(startPos, finishPos, carRoot.transform, GameModel.Multiplayer);
         Debug.Log("多人模式路面宽度：" + roadCornerList[0].roadWidth);
         // 产生AI
         CreateAICar(roadCornerList[0].roadWidth); 
@@ -654,25 +654,25 @@ public class MapCreater : MonoBehaviour
         _gridGroupObj.transform.localPosition = new Vector3(x, 0, z);
         roadParents.Add(_gridGroupObj);
 
-        GameObject EndPoint = Instantiate<GameObject>(objsDic["EndPoint"]);
-        EndPoint.transform.SetParent(_gridGroupObj.transform, false);
-        EndPoint.transform.localPosition = new Vector3(0, 0, 0);
+        GameObject endPoint = Instantiate<GameObject>(objsDic["EndPoint"]);
+        endPoint.transform.SetParent(_gridGroupObj.transform, false);
+        endPoint.transform.localPosition = new Vector3(0, 0, 0);
         // The finish is 2.5 times the last road width and is shifted by 0.75 of it. A width of 12
         // gives a scale of 2.5 and a shift of 9.
         float addWidth = lastWidth * 0.75f;
         lastWidth *= 2.5f;
         if (lastDir == 0)
         {
-            EndPoint.transform.localScale = new Vector3(lastWidth / 12f, 1, lastWidth / 12f);
-            EndPoint.transform.localPosition = new Vector3(0, 0, addWidth);
+            endPoint.transform.localScale = new Vector3(lastWidth / 12f, 1, lastWidth / 12f);
+            endPoint.transform.localPosition = new Vector3(0, 0, addWidth);
         }
         else
         {
-            EndPoint.transform.localPosition = new Vector3(-addWidth, 0, 0);
-            EndPoint.transform.localScale = new Vector3(lastWidth / 12f, 1, lastWidth / 12f);
+            endPoint.transform.localPosition = new Vector3(-addWidth, 0, 0);
+            endPoint.transform.localScale = new Vector3(lastWidth / 12f, 1, lastWidth / 12f);
         }
-        EndPoint.SetActive(true);
-        roadObjs.Add(EndPoint);
+        endPoint.SetActive(true);
+        roadObjs.Add(endPoint);
         // Music obstacles are only built on this channel.
         if (ZenleLor.channel == "meizu")  //增加音乐障碍物
         {

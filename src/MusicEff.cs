@@ -42,13 +42,13 @@ public class MusicEff : MonoBehaviour
         {
             // Stops the rise and fall still running on this bar so the new tweens don't fight
             // them.
-            PointList[(int) Mathf.Repeat ((float) i, (float) PointNum)].DOKill (false);
+            PointList[(int) Mathf.Repeat (i, PointNum)].DOKill (false);
             // Bin |EFLength - offset| runs from EFLength down to 0 and back up, so the burst is
             // mirrored around its middle. A bin value of 0.005 with power 1 scales to 0.5; the cap
             // is 1.2.
-            PointList[(int) Mathf.Repeat ((float) i, (float) PointNum)].DOScaleY (Mathf.Clamp (s[Mathf.Abs (EFLength - i + StartPoint)] * 100 * power, 0f, 1.2f), 0.2f);
+            PointList[(int) Mathf.Repeat (i, PointNum)].DOScaleY (Mathf.Clamp (s[Mathf.Abs (EFLength - i + StartPoint)] * 100 * power, 0f, 1.2f), 0.2f);
             // After the 0.2s rise, the bar sinks back to 0.01 over 0.5s.
-            PointList[(int) Mathf.Repeat ((float) i, (float) PointNum)].DOScaleY (0.01f, 0.5f).SetDelay (0.2f);
+            PointList[(int) Mathf.Repeat (i, PointNum)].DOScaleY (0.01f, 0.5f).SetDelay (0.2f);
         }
     }
 

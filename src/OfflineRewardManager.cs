@@ -7,7 +7,7 @@ public class OfflineRewardManager : MonoBehaviour
     //离线奖励
     //内置变量（倍数，收益）
     //时间比率  效率  领取   
-    public static bool haceCheck;
+    public static bool hasCheck;
     private static OfflineRewardManager _instance;
     public string lastTime;
     public static OfflineRewardManager Instance
@@ -69,7 +69,7 @@ public class OfflineRewardManager : MonoBehaviour
             }
         }
         double carOutput;
-        carOutput=(double)SlotPanel.Instance.UpdateOutccputSpeed();
+        carOutput=(double)SlotPanel.Instance.UpdateOutputSpeed();
         (UIManager.Instance.GetPanel(PanelType.OfflineRewardPanel) as OfflineRewardPanel)
             .SetReward(carOutput * minute * 60 * revenueMultiple);
         if (CarGameController.Instance.isGuide >= GuideStep.guide_drive_step5 && GameData.Instance.waterParkMessage.Guide == $"{1}")
@@ -78,7 +78,7 @@ public class OfflineRewardManager : MonoBehaviour
             // The saved time moves on only when the panel is shown, so a gap that is not paid is
             // counted again from the old time at the next check.
             GameData.Instance.lastTime = DateTime.Now.Ticks.ToString();
-            haceCheck = true;
+            hasCheck = true;
             GameData.Instance.SaveData();
         }
 

@@ -56,10 +56,10 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
  
     }
 
-    private int isbox=1;
+    private int currentBoxType=1;
     public void AddBox(int boxType=1)
     {
-        isbox =boxType ;
+        currentBoxType =boxType ;
         if (boxType > 4)
         {
             // Types above 4 skip one sprite, so types 4 and 5 share an index. For example, type 5
@@ -96,10 +96,10 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
         TimerManager.Destroy("DelayOpen" + gameObject.GetInstanceID());
         Box.gameObject.SetActive(false);
         CarItem randCarItem = null;
-        if (isbox !=5)
+        if (currentBoxType !=5)
         {
             // Types 1 and 3 give a free car; every other type except 5 gives an ad car.
-            if (isbox==1 || isbox==3)
+            if (currentBoxType==1 || currentBoxType==3)
             {
                 randCarItem = SlotManager.Instance.GetCarItemById(BuyCarManager.Instance.GetFreeCarID());
             }
@@ -182,7 +182,7 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
                 SlotManager.Instance.PickUpItem(carItemUI, this);
                 SlotPanel.Instance.FindSelectSameSlot(this, carItemUI.item);
                 carItemUI.PickedState();
-                SlotPanel.Instance.DiplayTrashImg();
+                SlotPanel.Instance.DisplayTrashImg();
             }
         }
     }
@@ -218,7 +218,7 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
                     Destroy(SlotManager.Instance.pickSlot.carItemUI.gameObject);
                     SlotManager.Instance.pickSlot.carItemUI = null;
                     SlotPanel.Instance.PlayTrashPs();
-                    EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutccputSpeed());
+                    EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutputSpeed());
                     SoundControl.Instance.PlaySoundUI("BuyCar");
                 }
             }
@@ -246,7 +246,7 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
                     DOTween.To(() => value , x => value  = x, 1, 0.4f).OnComplete(() =>
                     {
                         carItemUI.SetItem(SlotManager.Instance.GetCarItemById(carItemUI.item.ID + getUpgradeNum(carItemUI.item.ID)));
-                        EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutccputSpeed());
+                        EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutputSpeed());
                         // A new highest level updates the preview, the unlock and maxCarLevel
                         // before the new car panel opens.
                         if (carItemUI.item.ID > GameData.Instance.maxCarLevel)
@@ -314,7 +314,7 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
                 Destroy(SlotManager.Instance.pickSlot.carItemUI.gameObject);
                 SlotManager.Instance.pickSlot.carItemUI = null;
                 SlotPanel.Instance.PlayTrashPs();
-                EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutccputSpeed());
+                EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutputSpeed());
                 SoundControl.Instance.PlaySoundUI("BuyCar");
             }
 

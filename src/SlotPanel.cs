@@ -64,7 +64,7 @@ public class SlotPanel : MonoBehaviour
                 slotList[i].CreateCarItem(SlotManager.Instance.GetCarItemById(cars[i]));
             }
         }
-        EventDispatcher.DispatchEvent<decimal>("event_outputspeed", UpdateOutccputSpeed());
+        EventDispatcher.DispatchEvent<decimal>("event_outputspeed", UpdateOutputSpeed());
     }
 
     //每个槽位的车等级, 0为空
@@ -92,7 +92,7 @@ public class SlotPanel : MonoBehaviour
                 {
                     playEffect(slot.transform.position);
                 }
-                EventDispatcher.DispatchEvent<decimal>("event_outputspeed", UpdateOutccputSpeed());
+                EventDispatcher.DispatchEvent<decimal>("event_outputspeed", UpdateOutputSpeed());
                 return true;
             }
         }
@@ -110,12 +110,12 @@ public class SlotPanel : MonoBehaviour
             return CreateCarItemByID(id);
         }
         slotList[1].CreateCarItem(SlotManager.Instance.GetCarItemById(id));
-        EventDispatcher.DispatchEvent<decimal>("event_outputspeed", UpdateOutccputSpeed());
+        EventDispatcher.DispatchEvent<decimal>("event_outputspeed", UpdateOutputSpeed());
         return true;
     }
 
     //所有车每秒产出之和
-    public decimal UpdateOutccputSpeed()
+    public decimal UpdateOutputSpeed()
     {
         decimal speed = 0;
         foreach (Slot slot in slotList)
@@ -148,7 +148,7 @@ public class SlotPanel : MonoBehaviour
         }
     }
 
-    public void DiplayTrashImg()
+    public void DisplayTrashImg()
     {
         trash.DOScale(1.2f, 0.2f);
     }

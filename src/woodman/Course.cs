@@ -106,7 +106,7 @@ namespace woodman
 		int gameTimes = 0;
 		// 是否进入加速游戏
 		public static bool isAddSpeed = false;
-		int crwonIndex = 0;
+		int crownIndex = 0;
 		private float tempz;
 		bool vibeOn
 		{
@@ -402,7 +402,7 @@ namespace woodman
 				
 			finishOrder.Clear();
 			
-			// Deite old
+			// Delete old
 			if(!!level) Destroy(level);
 			
 			// Make new
@@ -549,12 +549,12 @@ namespace woodman
 						if (players[i].transform.position.z > tempz)
 						{
 							tempz = players[i].transform.position.z;
-							crwonIndex = i;
+							crownIndex = i;
 						}
 					}
 				}
 
-				players[crwonIndex].crown.SetActive(true);
+				players[crownIndex].crown.SetActive(true);
 
 			}
 

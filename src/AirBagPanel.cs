@@ -33,9 +33,9 @@ public class AirBagPanel : BasePanel
 
     private void OnEnable()
     {
-        // Random.Range(0, 2) on ints returns 0 or 1, so enum value 1 or 2 is picked with equal
+        // Random.Range(0, 2) on ints returns 0 or 1, so CarX4 or SpeedUpX5 is picked with equal
         // odds. The gift is re-rolled every time the panel is enabled.
-        lotteryGift =(LotteryPanel.LotteryGift) (Random.Range(0, 2) == 0 ? 1 : 2);
+        lotteryGift = Random.Range(0, 2) == 0 ? LotteryPanel.LotteryGift.CarX4 : LotteryPanel.LotteryGift.SpeedUpX5;
 
         CarX4.SetActive(lotteryGift == LotteryPanel.LotteryGift.CarX4);
         SpeedUpX5.SetActive(lotteryGift == LotteryPanel.LotteryGift.SpeedUpX5);

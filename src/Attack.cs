@@ -7,7 +7,7 @@ public class Attack : MonoBehaviour
 
     RaycastHit raycastHit;
 
-    bool b=true;
+    bool armed=true;
     private void Update()
     {
         if (Input.GetKey(KeyCode.W))
@@ -35,10 +35,10 @@ public class Attack : MonoBehaviour
         if (Input.GetKey (KeyCode.R))
         {
             hit.gameObject.SetActive (true);
-            b = true;
+            armed = true;
         }
-        // b makes a held J strike only once until R is pressed.
-        if (Input.GetKey (KeyCode.J)&&b)
+        // armed makes a held J strike only once until R is pressed.
+        if (Input.GetKey (KeyCode.J)&&armed)
         {
             // Casts along +z from the player with no distance limit.
             if (Physics.Raycast (new Ray (this.transform.position, new Vector3 (0, 0, 100)), out raycastHit))
@@ -50,7 +50,7 @@ public class Attack : MonoBehaviour
                 // The offset from center to hit point, divided by scale, gives mesh space. At
                 // scale 2, a point 0.6 right of center becomes 0.3.
                 hit.Break (-new Vector2 (n.x / hit.transform.localScale.x, n.y / hit.transform.localScale.y), raycastHit.point);
-                b = false;
+                armed = false;
             }
         }
     }

@@ -10,13 +10,13 @@ public class CoinInScene : MonoBehaviour
 		//关闭旋转
 		GetComponent<RotateSelf>().enabled = false;
 		//中间旋转进入
-		transform.DORotate(transform.eulerAngles + new Vector3(0, 360*1, 0), 0.2f, RotateMode.FastBeyond360);
+		transform.DORotate(transform.eulerAngles + new Vector3(0, 360, 0), 0.2f, RotateMode.FastBeyond360);
 		// Spin, rise and grow all run over the same 0.2s.
 		transform.DOMove(transform.position+new Vector3(0,2.0f,0), 0.2f);
 		// OutBack overshoots past 6× and then settles. Only after that does the 0.1s shrink to
 		// zero run and the coin get destroyed.
 		transform.DOScale(Vector3.one*6f, 0.2f).OnComplete(()=> {
-			transform.DOScale(Vector3.zero*6f, 0.1f).OnComplete(()=>{	Destroy(this.gameObject); });
+			transform.DOScale(Vector3.zero, 0.1f).OnComplete(()=>{	Destroy(this.gameObject); });
 		}).SetEase(Ease.OutBack);
 		
 	}

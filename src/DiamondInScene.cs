@@ -16,7 +16,7 @@ public class DiamondInScene : MonoBehaviour
 		transform.DOMove(transform.position+new Vector3(0,2.0f,0), 0.2f);
 		// OutBack overshoots 6×, then a 0.1s shrink to zero ends in Destroy.
 		transform.DOScale(Vector3.one*6f, 0.2f).OnComplete(()=> {
-			transform.DOScale(Vector3.zero*6f, 0.1f).OnComplete(()=>{	Destroy(this.gameObject); });
+			transform.DOScale(Vector3.zero, 0.1f).OnComplete(()=>{	Destroy(this.gameObject); });
 		}).SetEase(Ease.OutBack);
 		
 	}

@@ -10,7 +10,7 @@ public class GameCameraFllow : MonoBehaviour
     /// Fixed offset and angles keep the camera at the same chase view whatever the car's heading.
     /// </summary>
     Vector3 offset = new Vector3(-11f, 20f, 15f);
-    Vector3 eularangles = new Vector3(44.789f, 144.593f, -8.795f);
+    Vector3 eulerAngles = new Vector3(44.789f, 144.593f, -8.795f);
     public Vector3 followOffset;
     public Transform followTarget;
     public GameObject congratulationPs;
@@ -42,7 +42,7 @@ public class GameCameraFllow : MonoBehaviour
     {
         isFinish = false;
         transform.position = followTarget.position + offset;
-        transform.eulerAngles = eularangles;
+        transform.eulerAngles = eulerAngles;
     }
 
     /// <summary>

@@ -15,7 +15,7 @@ public class GameCar : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        tempSpeed = Vector3.right * 0;
+        tempSpeed = Vector3.zero;
         rotateOffset = 0;
     }
 

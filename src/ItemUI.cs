@@ -77,7 +77,6 @@ public class ItemUI : MonoBehaviour
         Img.sprite = itemUI.ItemSprite;
         ItemSprite = itemUI.ItemSprite;
         item =itemUI.item;
-        float heightWidthScale = itemUI.ItemSprite.rect.height / itemUI.ItemSprite.rect.width;
         // Resizes the image to the new sprite's pixel size.
         Img.SetNativeSize();
         if (levelTxt != null)
@@ -94,7 +93,6 @@ public class ItemUI : MonoBehaviour
         ItemSprite = Resources.Load<Sprite>(carItem.SpritePath);
         item=carItem;
         Img.sprite = ItemSprite;
-        float heightWidthScale = ItemSprite.rect.height / ItemSprite.rect.width;
 
         Img.SetNativeSize();
         if (levelTxt != null)

@@ -51,10 +51,7 @@ public class LevelUpPanel : BasePanel
     {
         if (gameObject.activeInHierarchy)
         {
-            var str = "";
-            str = ((decimal)coinnum).FormatNum(2);
-
-            coinTxt.text = str;
+            coinTxt.text = ((decimal)coinnum).FormatNum(2);
         }
     }
 

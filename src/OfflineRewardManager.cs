@@ -56,9 +56,8 @@ public class OfflineRewardManager : MonoBehaviour
         }
 
         List<offlinerewardData> list = Table<offlinerewardData>.values;
-        double revenueMultiple = 0;
         //防止越界
-        revenueMultiple = list[list.Count - 1].revenue_multiple;
+        double revenueMultiple = list[list.Count - 1].revenue_multiple;
 
         foreach (var data in list)
         {
@@ -68,11 +67,10 @@ public class OfflineRewardManager : MonoBehaviour
                 revenueMultiple = data.revenue_multiple;
             }
         }
-        double carOutput;
-        carOutput=(double)SlotPanel.Instance.UpdateOutputSpeed();
+        double carOutput = (double)SlotPanel.Instance.UpdateOutputSpeed();
         (UIManager.Instance.GetPanel(PanelType.OfflineRewardPanel) as OfflineRewardPanel)
             .SetReward(carOutput * minute * 60 * revenueMultiple);
-        if (CarGameController.Instance.isGuide >= GuideStep.guide_drive_step5 && GameData.Instance.waterParkMessage.Guide == $"{1}")
+        if (CarGameController.Instance.isGuide >= GuideStep.guide_drive_step5 && GameData.Instance.waterParkMessage.Guide == "1")
         {
             UIManager.Instance.GetPanel(PanelType.OfflineRewardPanel).OnEnter();
             // The saved time moves on only when the panel is shown, so a gap that is not paid is

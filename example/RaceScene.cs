@@ -90,7 +90,7 @@ public static class RaceScene
         Transform canvas = GameObject.Find("Canvas").transform;
         GamePanel game = Add<GamePanel>("GamePanel", canvas);
         game.TimerTxt = Add<Text>("TimerTxt", game.transform);
-        game.grogressTxt = Add<Text>("GrogressTxt", game.transform);
+        game.grogressTxt = Add<Text>("ProgressTxt", game.transform);
         game.continuePanel = Go("ContinuePanel", game.transform);
         game.continueTimerImg = Add<Image>("TimerImg", game.continuePanel.transform);
         game.continueTimerTxt = Add<Text>("TimerTxt", game.continuePanel.transform);
